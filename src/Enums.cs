@@ -45,6 +45,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
     [Flags]
     public enum OfficeApplications
     {
+        None = 0,
         /// <summary>
         /// Each value is a distinct bit so applications can be combined, e.g. Excel | Word = 3 and
         /// Excel | Outlook = 5.

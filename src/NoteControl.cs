@@ -470,6 +470,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 ParentGroup.mEditor.Visible = true;
                 // The editor is brought to the front of the group so it covers the note it edits.
                 this.Parent.Controls.SetChildIndex(ParentGroup.mEditor, 0);
+                ParentGroup.mHostsForm.EditedNote = this;
+                ParentGroup.mHostsForm.Visible = true;
+                this.Parent.Controls.SetChildIndex(ParentGroup.mHostsForm, 0);
                 ParentGroup.mEditor.Focus();
                 Invalidate();
             }
@@ -485,7 +488,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             { 
                 // The text is copied before the editor is cleared below, otherwise the edit would
                 // be lost.
-                Text = (ParentGroup.mEditor as NoteEditor).Text;
+                Text = (ParentGroup.mEditor as NotesEditControl).Text;
             }
             // Editor events are switched off first so Clear and ClearUndo do not report changes
             // back to this note.
@@ -494,6 +497,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             ParentGroup.mEditor.Clear();
             ParentGroup.mEditor.ClearUndo();
             ParentGroup.mEditor.Visible = false;
+            ParentGroup.mHostsForm.EditedNote = null;
             ParentGroup.EditComplite = false;
             ParentGroup.EditingNote = null;
             ParentGroup.CompliteEditNote(this);
@@ -843,6 +847,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                     // The editor is a sibling of the note in the group, so it has to be moved by
                     // hand when the note moves.
                     ParentGroup.mEditor.Location = new Point(Location.X + TextRectangle.X, Location.Y + TextRectangle.Y);
+                    ParentGroup.mHostsForm.Location = new Point(Location.X, Location.Y - ParentGroup.mHostsForm.Height);
                 }
             }
             if (ShadowControl != null)
@@ -1059,6 +1064,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // removed note.
             if (this == this.ParentGroup.EditingNote)  {
                 this.ParentGroup.EditComplite = true;
+                this.ParentGroup.mHostsForm.EditedNote = null;
                 if ((this.ParentGroup.mEditor != null) && (this.ParentGroup.mEditor.Visible))
                 {
                     this.ParentGroup.mEditor.Visible = false;

@@ -12,6 +12,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Xml;
 using System.IO;
+using ObroVik.AddIns.ofSimpleNotes.Domain;
 
 namespace ObroVik.AddIns.ofSimpleNotes
 {
@@ -404,12 +405,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 // be skipped on refresh; the note ID travels in the other parameter.
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
                                                 sender.Handle, new IntPtr(NoteToSave.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
                 }
             }
@@ -424,7 +425,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // Always notifies, with no sender to skip.
             SaveOneNote(NoteToSave);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REFRESHONENOTE),
+            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
         }
 
@@ -607,12 +608,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
                                                 sender.Handle, new IntPtr(NoteToRemove.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToRemove.ID));
                 }
             }
@@ -626,7 +627,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
             RemoveOneNote(NoteToRemove);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIRenatStyle.REMOVEONENOTE),
+            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
                                               IntPtr.Zero, new IntPtr(NoteToRemove.ID));
         }
 

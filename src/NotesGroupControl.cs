@@ -19,6 +19,7 @@ using ObroVik.XL;
 using ObroVik.OL;
 using ObroVik.AddIns.Common.XL;
 using ObroVik.AddIns.ofSimpleNotes.Skins;
+using ObroVik.AddIns.ofSimpleNotes.Domain;
 
 namespace ObroVik.AddIns.ofSimpleNotes
 {  
@@ -67,6 +68,10 @@ namespace ObroVik.AddIns.ofSimpleNotes
       this.mEditor = new NotesEditControl();
       this.mEditor.Visible = false;
       this.Controls.Add(this.mEditor);
+      // The pin bar is shown above the note being edited (NoteControl.StartEditNote).
+      this.mHostsForm = new EditHostsForm();
+      this.mHostsForm.Visible = false;
+      this.Controls.Add(this.mHostsForm);
       this.ResumeLayout();
     }
 

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ObroVik.WD;
 using ObroVik.AddIns.ofSimpleNotes.Domain;
-using ObroVik.AddIns.ofSimpleNotes.Data;
 using ObroVik.AddIns.ofSimpleNotes.Widgets;
-using ObroVik.AddIns.ofSimpleNotes.Widgets.Helpers;
 
 namespace ObroVik.AddIns.ofSimpleNotes
 {

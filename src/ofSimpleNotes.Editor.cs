@@ -249,7 +249,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 SelectionIndent = 10;
                 SelectionHangingIndent = 0;
                 SelectionCharOffset = 0;
-            	WinAPIRenatStyle.SetLineSpacing(this);
+            	WinAPIMiteniaStyle.SetLineSpacing(this);
                 SelectionStart = pos;
                 SelectionLength = length;
             }

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using DevExpress.XtraBars;
 using System.Runtime.InteropServices;
 using ObroVik.MSO;
+using ObroVik.AddIns.ofSimpleNotes.Domain;
 
 namespace ObroVik.AddIns.ofSimpleNotes
 {
@@ -685,6 +686,33 @@ namespace ObroVik.AddIns.ofSimpleNotes
 		}
 		#endregion
 		#region Public methods
+		/// <summary>
+		/// Stores the wanted state first, because the panes' before-show handlers read it, then shows
+		/// or hides every pane instance of this host. The callers set the buttons themselves.
+		/// </summary>
+		internal void ShowNotesPane(bool show)
+		{
+			SimpleNotes.RegistryHelper.PaneVisible = show;
+			if (this.ExcelApp != null)
+			{
+				if (this.adxExcelNotesPane.TaskPaneInstance != null) this.adxExcelNotesPane.TaskPaneInstance.Visible = show;
+			}
+			else if (this.WordApp != null)
+			{
+				foreach (ObroVik.WD.ADXWordTaskPane wordTaskPane in this._wordTaskPanesManager.Items[0].TaskPaneInstances)
+					if (wordTaskPane != null) wordTaskPane.Visible = show;
+			}
+			else if (this.PowerPointApp != null)
+			{
+				foreach (ObroVik.PP.ADXPowerPointTaskPane pptTaskPane in this._powerPointTaskPanesManager.Items[0].TaskPaneInstances)
+					if (pptTaskPane != null) pptTaskPane.Visible = show;
+			}
+			else if (this.OutlookApp != null)
+			{
+				for (int i = this._outlookFormsManager.Items[0].FormInstanceCount, j = 0; j < i; j++)
+					if (this.adxOutlookNotesPane.FormInstances(j) != null) this.adxOutlookNotesPane.FormInstances(j).Visible = show;
+			}
+		}
 		internal void RefreshOneNoteInOtherHosts(Note NoteToRefresh)
 		{
 			// Only one host cast of HostApplication can succeed in a given process, so each "==

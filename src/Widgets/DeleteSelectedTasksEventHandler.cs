@@ -3,7 +3,6 @@ using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.Utils;
 using ObroVik.AddIns.ofSimpleNotes.Domain;
-using SimpleNotes.Properties;
 
 namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 {

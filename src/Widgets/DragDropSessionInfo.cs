@@ -66,9 +66,9 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         {
             get
             {
-                // Drop info counts as set whenever no drop mode is chosen. Any other mode also
-                // needs a destination task.
-                return DropMode == DropMode.None || !(DropMode == DropMode.None || DropDestinationTask == null);
+                // Drop info counts as set for AddToTheEnd, which has no destination task. The
+                // insert modes also need a destination task.
+                return DropMode == DropMode.AddToTheEnd || !(DropMode == DropMode.None || DropDestinationTask == null);
             }
         }
 

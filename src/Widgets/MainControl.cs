@@ -9,7 +9,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using ObroVik.AddIns.Common.XL;
-using SimpleNotes;
 
 namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 {
@@ -41,7 +40,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
     {
       InitializeComponent();
 
-      BackColor = MainControlSettings.BackgroundColor;
+      BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
 
       // Every mouse move invalidates the whole control, so the double buffering here keeps the
       // repaints from flickering.
@@ -106,10 +105,10 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       // Sized from the designer size and then anchored on all sides, so the margins stay fixed
       // when the panel is resized. For example, with both horizontal offsets at 5 the width is 289
       // - 10 - 10 = 269.
-      Size notesControlContainerSize = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
+      Size notesControlContainerSize = new Size(Bounds.Width - 2 * SimpleNotes.MainControlSettings.PanelHorizontalOffset - 2 * SimpleNotes.MainControlSettings.TabContentHorizontalOffset,
+        Bounds.Height - TabContentLocation.Y - SimpleNotes.MainControlSettings.TabContentVerticalOffset);
 
-      _notesControlContainer.BackColor = MainControlSettings.PaneBackgroundColor;
+      _notesControlContainer.BackColor = SimpleNotes.MainControlSettings.PaneBackgroundColor;
       _notesControlContainer.Location = TabContentLocation;
       _notesControlContainer.Parent = this;
       _notesControlContainer.Size = notesControlContainerSize;
@@ -125,26 +124,26 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       _todoViewer.Location = TabContentLocation;
       _todoViewer.Parent = this;
 
-      Size size = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
+      Size size = new Size(Bounds.Width - 2 * SimpleNotes.MainControlSettings.PanelHorizontalOffset - 2 * SimpleNotes.MainControlSettings.TabContentHorizontalOffset,
+        Bounds.Height - TabContentLocation.Y - SimpleNotes.MainControlSettings.TabContentVerticalOffset);
 
       _todoViewer.Size = size;
     }
 
     private void InitializeToolButtons()
     {
-      _pictureEditAbout.BackColor = MainControlSettings.BackgroundColor;
-      _pictureEditHelp.BackColor = MainControlSettings.BackgroundColor;
-      _pictureEditMail.BackColor = MainControlSettings.BackgroundColor;
-      _pictureEditAbout.EditValue = Skin.AboutButton;
-      _pictureEditHelp.EditValue = Skin.HelpButton;
-      _pictureEditMail.EditValue = Skin.MailButton;
+      _pictureEditAbout.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
+      _pictureEditHelp.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
+      _pictureEditMail.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
+      _pictureEditAbout.EditValue = SimpleNotes.Skin.AboutButton;
+      _pictureEditHelp.EditValue = SimpleNotes.Skin.HelpButton;
+      _pictureEditMail.EditValue = SimpleNotes.Skin.MailButton;
       // The buttons are laid out right to left, each one from the previous button's X, so this
       // order must be kept. For example, the mail button's X is 289 -
       // LastToolButtonHorizontalRightOffset - 18.
-      _pictureEditMail.Location = new Point(Bounds.Width - MainControlSettings.LastToolButtonHorizontalRightOffset - _pictureEditMail.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
-      _pictureEditHelp.Location = new Point(_pictureEditMail.Location.X - MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditHelp.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
-      _pictureEditAbout.Location = new Point(_pictureEditHelp.Location.X - MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditAbout.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditMail.Location = new Point(Bounds.Width - SimpleNotes.MainControlSettings.LastToolButtonHorizontalRightOffset - _pictureEditMail.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditHelp.Location = new Point(_pictureEditMail.Location.X - SimpleNotes.MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditHelp.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditAbout.Location = new Point(_pictureEditHelp.Location.X - SimpleNotes.MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditAbout.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
     }
 
     protected override void OnMouseClick(MouseEventArgs e)
@@ -248,12 +247,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditAboutMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditAbout.Image = Skin.AboutButtonHighlighted;
+      _pictureEditAbout.Image = SimpleNotes.Skin.AboutButtonHighlighted;
     }
 
     private void PictureEditAboutMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditAbout.Image = Skin.AboutButton;
+      _pictureEditAbout.Image = SimpleNotes.Skin.AboutButton;
     }
 
     private void PictureEditHelpClickEventHandler(object sender, EventArgs e)
@@ -261,7 +260,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       Cursor = Cursors.WaitCursor;
 
       // On the first run the help file opens at its first-start page instead of its default page.
-      if (RegistryHelper.FirstStart)
+      if (SimpleNotes.RegistryHelper.FirstStart)
       {
         adxHtmlHelp.ShowHelp(Path.Combine(adxUtils.GetAppDirectory(), Path.GetFileName("help.chm")), "/first-start.html");
       }
@@ -275,12 +274,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditHelpMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditHelp.Image = Skin.HelpButtonHighlighted;
+      _pictureEditHelp.Image = SimpleNotes.Skin.HelpButtonHighlighted;
     }
 
     private void PictureEditHelpMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditHelp.Image = Skin.HelpButton;
+      _pictureEditHelp.Image = SimpleNotes.Skin.HelpButton;
     }
 
     private void PictureEditMailClickEventHandler(object sender, EventArgs e)
@@ -294,12 +293,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditMailMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditMail.Image = Skin.MailButtonHighlighted;
+      _pictureEditMail.Image = SimpleNotes.Skin.MailButtonHighlighted;
     }
 
     private void PictureEditMailMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditMail.Image = Skin.MailButton;
+      _pictureEditMail.Image = SimpleNotes.Skin.MailButton;
     }
 
     protected override void Dispose(bool disposing)
@@ -414,7 +413,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     static MainControl()
     {
-      TabContentLocation = new Point(MainControlSettings.PanelHorizontalOffset + MainControlSettings.TabContentHorizontalOffset, MainControlSettings.PanelTopVerticalOffset + MainControlSettings.TabContentVerticalOffset);
+      TabContentLocation = new Point(SimpleNotes.MainControlSettings.PanelHorizontalOffset + SimpleNotes.MainControlSettings.TabContentHorizontalOffset, SimpleNotes.MainControlSettings.PanelTopVerticalOffset + SimpleNotes.MainControlSettings.TabContentVerticalOffset);
     }
   }
 }

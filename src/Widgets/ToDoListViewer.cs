@@ -234,9 +234,9 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
             Cursor = Cursors.WaitCursor;
             _taskGridControl.SuspendTaskVisualization();
 
-            // Append adds the dragged tasks to the list. The other modes place them next to
+            // AddToTheEnd adds the dragged tasks to the list. The other modes place them next to
             // DropDestination, inserting new tasks and reordering existing ones.
-            if (e.DropMode == DropMode.Append)
+            if (e.DropMode == DropMode.AddToTheEnd)
             {
                 foreach (Task task in e.DraggedTasks)
                 {
