@@ -470,6 +470,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 ParentGroup.mEditor.Visible = true;
                 // The editor is brought to the front of the group so it covers the note it edits.
                 this.Parent.Controls.SetChildIndex(ParentGroup.mEditor, 0);
+                // The pin bar is made on first use: its constructor creates its window, which needs
+                // the group's window to exist to become its child.
+                if (ParentGroup.mHostsForm == null) ParentGroup.Controls.Add(ParentGroup.mHostsForm = new EditHostsForm());
                 ParentGroup.mHostsForm.EditedNote = this;
                 ParentGroup.mHostsForm.Visible = true;
                 this.Parent.Controls.SetChildIndex(ParentGroup.mHostsForm, 0);
@@ -988,7 +991,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                                 {
                                     // Each item is released as soon as it is shown so Outlook is
                                     // not kept holding references.
-                                    Marshal.ReleaseComObject(item);
+                                    SimpleNotes.ReleaseComObject(item);
                                 }
                             }
                         }
@@ -1000,12 +1003,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 // The namespace is released before the application it came from.
                 if (ns != null)
                 {
-                    Marshal.ReleaseComObject(ns);
+                    SimpleNotes.ReleaseComObject(ns);
                 }
                 ns = null;
                 if (app != null)
                 {
-                    Marshal.ReleaseComObject(app);
+                    SimpleNotes.ReleaseComObject(app);
                 }
                 app = null;
             }

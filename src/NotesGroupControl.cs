@@ -68,10 +68,6 @@ namespace ObroVik.AddIns.ofSimpleNotes
       this.mEditor = new NotesEditControl();
       this.mEditor.Visible = false;
       this.Controls.Add(this.mEditor);
-      // The pin bar is shown above the note being edited (NoteControl.StartEditNote).
-      this.mHostsForm = new EditHostsForm();
-      this.mHostsForm.Visible = false;
-      this.Controls.Add(this.mHostsForm);
       this.ResumeLayout();
     }
 

@@ -48,7 +48,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // client rectangle
             Rectangle rc = new Rectangle(Location, Size);
             // Invalidate the region
-            Parent.Invalidate(rc, true);
+            Parent.Invalidate(rc, false);
         }
         protected override void OnLocationChanged(EventArgs e)
         {

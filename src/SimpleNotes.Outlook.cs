@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace ObroVik.AddIns.ofSimpleNotes
@@ -22,6 +23,15 @@ namespace ObroVik.AddIns.ofSimpleNotes
 				case Outlook.ReportItem report: return report.Subject;
 				default: return string.Empty;
 			}
+		}
+
+		/// <summary>
+		/// Releases a COM reference. A plain object (no COM, as off Windows) is left alone, since
+		/// Marshal.ReleaseComObject throws on it.
+		/// </summary>
+		internal static void ReleaseComObject(object o)
+		{
+			if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
 		}
 	}
 }

@@ -202,7 +202,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
 						sb.AppendFormat("{0}{1}", GetOutlookItemString(item), System.Environment.NewLine);
 						// Each item's COM reference is released as soon as its text is taken, so a
 						// large selection does not hold many references open.
-						Marshal.ReleaseComObject(item);
+						ReleaseComObject(item);
 						item = null;
 					}
 				}
@@ -218,17 +218,17 @@ namespace ObroVik.AddIns.ofSimpleNotes
 				// Runs on exceptions too, and releases in reverse order of acquisition.
 				if (selection != null)
 				{
-					Marshal.ReleaseComObject(selection);
+					ReleaseComObject(selection);
 					selection = null;
 				}
 				if (explorer != null)
 				{
-					Marshal.ReleaseComObject(explorer);
+					ReleaseComObject(explorer);
 					explorer = null;
 				}
 				if (app != null)
 				{
-					Marshal.ReleaseComObject(app);
+					ReleaseComObject(app);
 					app = null;
 				}
 			}

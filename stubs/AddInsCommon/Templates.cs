@@ -52,7 +52,6 @@ namespace ObroVik.AddIns.Templates
             buttons.Controls.Add(ok);
             buttons.Controls.Add(support);
             AcceptButton = CancelButton = ok;
-            ActiveControl = ok;
 
             Controls.Add(links);
             Controls.Add(buttons);

@@ -82,7 +82,7 @@ namespace ObroVik.MSO
             header.Controls.Add(new Label { Text = Text, UseMnemonic = false, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft });
             ContextMenuStrip moves = new ContextMenuStrip();
             foreach (DockStyle d in item.AllowedDocks()) { DockStyle to = d; moves.Items.Add("Move to " + d, null, (s, e) => MoveTo(to)); }
-            HeaderButton("\u25BE", (s, e) => moves.Show(header, new Point(header.Width - 66, header.Height)));
+            if (item.IsDragDropAllowed) HeaderButton("\u25BE", (s, e) => moves.Show(header, new Point(header.Width - 66, header.Height)));
             HeaderButton("\u2013", (s, e) => Minimize(!minimized));
             if (item.CloseButton) HeaderButton("\u00D7", (s, e) => { RaiseCloseButtonClick(); Hide(); });
             header.DragEnter += (s, e) => { if (minimized && RaiseDragOverMinimized(e.Data)) Minimize(false); };

@@ -25,10 +25,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         GridControl grid;
         List<object> items = new List<object>();          // the visible rows; the index is the row handle
         readonly List<object> selected = new List<object>();
-        int focused = InvalidRowHandle, anchor, updateLevel, scrollY, pendingVisible = InvalidRowHandle;
+        int focused = InvalidRowHandle, anchor, updateLevel, scrollY, contentHeight, pendingVisible = InvalidRowHandle;
         int[] tops = new int[0], heights = new int[0], previews = new int[0], colX = new int[0], colW = new int[0];
         List<GridColumn> cols = new List<GridColumn>();
-        bool layoutValid, deferredClick;
+        bool layoutValid, deferredClick, scrollBarPending;
         GridHitInfo downHit;
         Point downPoint;
         object downRow, editRow;
@@ -235,7 +235,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (editor == null) return;
             int h = HandleOf(editRow), i = cols.IndexOf(editColumn);
-            editor.Bounds = h < 0 || i < 0 ? Rectangle.Empty : Rectangle.Inflate(new Rectangle(colX[i], RowTop(h), colW[i], heights[h]), -1, -1);
+            if (h < 0 || i < 0) { editor.Bounds = Rectangle.Empty; return; }
+            Rectangle cell = new Rectangle(colX[i], RowTop(h), colW[i], heights[h]);
+            int offset = CenterOffset(CellAppearance(h), editor.Text, cell);
+            editor.Bounds = new Rectangle(cell.X + 2, cell.Y + 2 + offset, cell.Width - 4, cell.Height - 4 - offset);
         }
 
         // ---- layout ----
@@ -264,8 +267,12 @@ namespace DevExpress.XtraGrid.Views.Grid
         int RowTop(int h) => ClientBounds.Y + tops[h] - scrollY;
         Rectangle RowRect(int h) { Rectangle cb = ClientBounds; return new Rectangle(cb.X, cb.Y + tops[h] - scrollY, cb.Width, heights[h]); }
 
-        static Size MeasureText(Graphics g, string s, Font font, int width) =>
-            TextRenderer.MeasureText(g, s.Length == 0 ? " " : s, font, new Size(Math.Max(1, width - 4), 0), TextFlags);
+        static Size MeasureText(string s, Font font, int width) =>
+            TextRenderer.MeasureText(s.Length == 0 ? " " : s, font, new Size(Math.Max(1, width - 4), 0), TextFlags);
+
+        // Space above text that is centred vertically in a cell (4 px of padding around the text).
+        static int CenterOffset(AppearanceObject a, string text, Rectangle cell) =>
+            a.TextOptions.VAlignment == VertAlignment.Center ? Math.Max(0, (cell.Height - 4 - MeasureText(text, a.Font, cell.Width).Height) / 2) : 0;
 
         // Fixed-width columns keep their Width, the others share the rest; then each row's height comes from its text
         // (RowAutoHeight), CalcRowHeight and, with ShowPreview, MeasurePreviewHeight.
@@ -287,24 +294,23 @@ namespace DevExpress.XtraGrid.Views.Grid
             int n = items.Count, y = 0;
             tops = new int[n]; heights = new int[n]; previews = new int[n];
             Font font = Appearance.Row.Font ?? grid.Font;
-            using (Graphics g = grid.CreateGraphics())
-                for (int h = 0; h < n; h++)
+            for (int h = 0; h < n; h++)
+            {
+                int natural = RowHeight > 0 ? RowHeight : font.Height + 6;
+                for (int i = 0; i < cols.Count && OptionsView.RowAutoHeight; i++)
+                    if (cols[i].UnboundType == UnboundColumnType.Bound && GetValue(h, cols[i]) is string s)
+                        natural = Math.Max(natural, MeasureText(s, font, colW[i]).Height + 6);
+                var e = new RowHeightEventArgs(h, natural);
+                CalcRowHeight?.Invoke(this, e);
+                tops[h] = y; heights[h] = e.RowHeight;
+                if (OptionsView.ShowPreview)
                 {
-                    int natural = RowHeight > 0 ? RowHeight : font.Height + 6;
-                    for (int i = 0; i < cols.Count && OptionsView.RowAutoHeight; i++)
-                        if (cols[i].UnboundType == UnboundColumnType.Bound && GetValue(h, cols[i]) is string s)
-                            natural = Math.Max(natural, MeasureText(g, s, font, colW[i]).Height + 6);
-                    var e = new RowHeightEventArgs(h, natural);
-                    CalcRowHeight?.Invoke(this, e);
-                    tops[h] = y; heights[h] = e.RowHeight;
-                    if (OptionsView.ShowPreview)
-                    {
-                        var p = new RowHeightEventArgs(h, 0);
-                        MeasurePreviewHeight?.Invoke(this, p);
-                        previews[h] = p.RowHeight;
-                    }
-                    y += heights[h] + previews[h];
+                    var p = new RowHeightEventArgs(h, 0);
+                    MeasurePreviewHeight?.Invoke(this, p);
+                    previews[h] = p.RowHeight;
                 }
+                y += heights[h] + previews[h];
+            }
             if (IsDataRow(pendingVisible))
             {
                 int top = tops[pendingVisible], bottom = top + heights[pendingVisible] + previews[pendingVisible];
@@ -313,14 +319,24 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             pendingVisible = InvalidRowHandle;
             scrollY = Math.Max(0, Math.Min(scrollY, y - cb.Height));
-            VScrollBar sb = grid.ScrollBar;
-            sb.Visible = VertScrollVisibility != ScrollVisibility.Never;
-            sb.Enabled = y > cb.Height;
-            sb.LargeChange = Math.Max(1, cb.Height);
-            sb.SmallChange = 16;
-            sb.Maximum = Math.Max(0, y - 1);
-            sb.Value = Math.Min(scrollY, sb.Maximum);
+            contentHeight = y;
+            scrollBarPending = true;
+            SyncScrollBar();
             PlaceEditor();
+        }
+
+        // Mono loses the release of a pressed mouse button when a scroll bar changes meanwhile, so that waits for the release.
+        void SyncScrollBar()
+        {
+            if (!scrollBarPending || Control.MouseButtons != MouseButtons.None) return;
+            scrollBarPending = false;
+            VScrollBar sb = grid.ScrollBar;
+            int height = ClientBounds.Height;
+            sb.Visible = VertScrollVisibility != ScrollVisibility.Never;
+            if (sb.Enabled != contentHeight > height) sb.Enabled = contentHeight > height;
+            if (sb.LargeChange != Math.Max(1, height)) sb.LargeChange = Math.Max(1, height);
+            if (sb.Maximum != Math.Max(0, contentHeight - 1)) sb.Maximum = Math.Max(0, contentHeight - 1);
+            if (sb.Value != Math.Min(scrollY, sb.Maximum)) sb.Value = Math.Min(scrollY, sb.Maximum);
         }
 
         internal void OnScroll()
@@ -422,11 +438,38 @@ namespace DevExpress.XtraGrid.Views.Grid
             else if (value != null)
             {
                 string text = value.ToString();
-                Rectangle r = Rectangle.Inflate(cell, -2, -2);
-                int offset = a.TextOptions.VAlignment == VertAlignment.Center ? Math.Max(0, (r.Height - MeasureText(g, text, a.Font, cell.Width).Height) / 2) : 0;
-                r.Y += offset; r.Height -= offset;
-                TextRenderer.DrawText(g, text, a.Font, r, a.ForeColor, TextFlags);
+                int offset = CenterOffset(a, text, cell);
+                Rectangle r = new Rectangle(cell.X + 2, cell.Y + 2 + offset, cell.Width - 4, cell.Height - 4 - offset);
+                if (a.Font.Strikeout) DrawStruckText(g, text, a.Font, r, a.ForeColor);
+                else TextRenderer.DrawText(g, text, a.Font, r, a.ForeColor, TextFlags);
             }
+        }
+
+        // libgdiplus draws no strikeout, so struck-out text is wrapped and drawn here line by line, each line crossed out.
+        static void DrawStruckText(Graphics g, string text, Font font, Rectangle r, Color color)
+        {
+            const TextFormatFlags flags = TextFormatFlags.NoPrefix | TextFormatFlags.PreserveGraphicsClipping;
+            var lines = new List<string>();
+            foreach (string paragraph in text.Replace("\r\n", "\n").Split('\n'))
+            {
+                string line = "";
+                foreach (string word in paragraph.Split(' '))
+                {
+                    string longer = line.Length == 0 ? word : line + " " + word;
+                    if (line.Length > 0 && TextRenderer.MeasureText(longer, font, Size.Empty, flags).Width > r.Width) { lines.Add(line); line = word; }
+                    else line = longer;
+                }
+                lines.Add(line);
+            }
+            using (var pen = new Pen(color))
+                for (int i = 0, y = r.Y; i < lines.Count; i++)
+                {
+                    Size size = TextRenderer.MeasureText(lines[i].Length == 0 ? " " : lines[i], font, Size.Empty, flags);
+                    if (i > 0 && y + size.Height > r.Bottom + 2) break;
+                    TextRenderer.DrawText(g, lines[i], font, new Point(r.X, y), color, flags);
+                    if (lines[i].Length > 0) g.DrawLine(pen, r.X + 2, y + size.Height / 2, r.X + size.Width - 2, y + size.Height / 2);
+                    y += size.Height;
+                }
         }
 
         // ---- input from the grid control ----
@@ -483,6 +526,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         // A right click shows the grid menu; a left click on a cell raises RowCellClick and opens the editor on the focused column.
         internal void DoMouseUp(MouseEventArgs e)
         {
+            SyncScrollBar();
             GridHitInfo down = downHit;
             downHit = null;
             if (down == null) return;
