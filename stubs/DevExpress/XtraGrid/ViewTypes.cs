@@ -10,7 +10,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 namespace DevExpress.XtraGrid.Views.Base
 {
     public enum ScrollVisibility { Auto, Always, Never }
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowFilterPanelMode { Default, Never }
 
     public abstract class BaseView : Component, ISupportInitialize
     {
@@ -66,7 +66,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum DrawFocusRectStyle { None, CellFocus, RowFocus }
+    public enum DrawFocusRectStyle { CellFocus, None }
     public enum GridMenuType { User, Row }
 
     public class RowHeightEventArgs : EventArgs
