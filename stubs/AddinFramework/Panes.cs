@@ -159,6 +159,10 @@ namespace ObroVik.MSO
             PaneItem.Current = null;
         }
 
+        // Mono's Control.Visible skips SetVisibleCore when the value is unchanged, so a pane that its before-show
+        // handler hides before it was ever shown would go unnoticed; this setter always reaches it.
+        public new bool Visible { get { return base.Visible; } set { SetVisibleCore(value); } }
+
         protected override void SetVisibleCore(bool value)
         {
             if (inBeforeShow) { wanted = value; return; }
