@@ -260,9 +260,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             int offset = string.Format(Header, 0, 0, 0, 0, sourceUrl, null).Length;
             string htmlFragment = string.Format("<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\" />" +
                                                 "<HTML><HEAD></HEAD><BODY><!--StartFragment-->{0}<!--EndFragment--></BODY></HTML>", html);
-            // IndexOf finds the first occurrence, so an empty fragment gives an offset of 0 inside
-            // htmlFragment rather than the marker position.
-            int startSelection = offset + htmlFragment.IndexOf(html);
+            // The fragment starts right after its start marker.
+            int startSelection = offset + htmlFragment.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length;
             int endSelection = startSelection + html.Length;
             return string.Format(Header + "{5}", offset, offset + htmlFragment.Length, startSelection, endSelection, sourceUrl, htmlFragment);
         }
