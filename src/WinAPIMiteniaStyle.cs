@@ -97,14 +97,23 @@ namespace ObroVik.AddIns.ofSimpleNotes
         }
 
         /// <summary>
+        /// Opens a file or URL with its default handler; off Windows through xdg-open.
+        /// </summary>
+        internal static void ShellOpen(string target)
+        {
+            if (IsWindows) { Process.Start(target); return; }
+            try { Process.Start("xdg-open", "\"" + target + "\""); }
+            catch (System.ComponentModel.Win32Exception) { }
+        }
+
+        /// <summary>
         /// Opens the folder with the files selected; off Windows the folder is opened by xdg-open.
         /// </summary>
         internal static void OpenFolderAndSelectFiles(string folder, string[] files)
         {
             if (!IsWindows)
             {
-                try { Process.Start("xdg-open", "\"" + folder + "\""); }
-                catch (System.ComponentModel.Win32Exception) { }
+                ShellOpen(folder);
                 return;
             }
             IntPtr folderItem = ILCreateFromPathW(folder);

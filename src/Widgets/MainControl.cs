@@ -287,7 +287,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       Cursor = Cursors.WaitCursor;
       // The string from GenerateSupportMail is passed to the shell, which opens it with the
       // default handler.
-      Process.Start(Utils.GenerateSupportMail());
+      WinAPIMiteniaStyle.ShellOpen(Utils.GenerateSupportMail());
       Cursor = Cursors.Default;
     }
 
