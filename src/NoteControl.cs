@@ -337,7 +337,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
         public void DragNote(int OffsetX, int OffsetY)
         {
-            _isDragging = true;
+            // Cleared as the drag starts: under Mono the drag loop still delivers mouse moves
+            // here, and OnMouseMove must not start a second drag from them.
+            _isDragging = false;
             ParentGroup.LatestDraggedControl = this;
             if (_controlDraggedCursor != null)
             {
@@ -717,8 +719,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                     }
                 }
             }
-            // DragNote is re-entered on every move while _isDragging is set; it clears the flag
-            // when the drop ends.
+            // The first move after a press starts the drag; DragNote clears the flag.
             if (_isDragging)
             {
                 DragNote(clickOffsetX, clickOffsetY);
