@@ -352,7 +352,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             if (!object.Equals(EditedNote, null) && (e.Button == MouseButtons.Left))
             {
                 // A click on the close box removes the note; anywhere else starts a drag. The
-                // click offset is stored first so the note moves relative to the grab point.
+                // click offset is stored first so the note moves relative to the grab point; the
+                // bar sits Height above the note, so its offset from the note's top is e.Y - Height.
                 if (CloseButtonRectangle.Contains(new Point(e.X, e.Y)))
                 {
                     ParentGroup.RemoveNote(EditedNote);
@@ -360,7 +361,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 else
                 {
                     EditedNote.clickOffsetX = e.X;
-                    EditedNote.clickOffsetY = e.Y;
+                    EditedNote.clickOffsetY = e.Y - Height;
                     EditedNote.DragNote(e.X, e.Y);
                 }
             }
