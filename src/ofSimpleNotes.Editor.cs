@@ -100,7 +100,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 txt = txt.Remove(this.SelectionStart, this.SelectionLength);
                 
             this.Text = txt.Insert(this.SelectionStart, Environment.NewLine);
-            this.SelectionStart = selectionStartPrev + Environment.NewLine.Length -1;
+            // The text box keeps the break as one character, so the caret goes one past it.
+            this.SelectionStart = selectionStartPrev + 1;
             this.ScrollToCaret();
         }
 
@@ -110,7 +111,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 // Shift+Enter or Alt+Enter inserts a line break. Enter with no modifier, or with
                 // any other combination such as Ctrl+Shift, commits the edit, and Escape cancels
-                // it. Handled stops the text box from adding its own break.
+                // it. SuppressKeyPress sets Handled and also drops the key's character message,
+                // on which Mono's text box would add its own break.
                 if (e.KeyCode == Keys.Return)
                 {
                     if (e.Modifiers == Keys.Shift || e.Modifiers == Keys.Alt)
@@ -122,7 +124,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                         EditedNote.StopEditNote(true);
                     }
 
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                 }
                 else if (e.KeyCode == Keys.Escape)
                 {

@@ -111,7 +111,7 @@ namespace ofSimpleNotes.Tests
             nc.mEditor.SelectionStart = 3;
             Key(nc, Keys.Return | Keys.Shift);
             Assert.Same(n, nc.EditingNote);
-            nc.mEditor.Text += "lines";
+            nc.mEditor.SelectedText = "lines";
             Key(nc, Keys.Return);
             Assert.Equal("two" + Environment.NewLine + "lines", n.Text);
             Menu(nc, "bmEdit", n);
