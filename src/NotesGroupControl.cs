@@ -791,7 +791,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
     /// <summary>
     /// Saves the note and then decides its fate. Null text always removes it. Text that is only
     /// whitespace removes it only when FromButtons is false. If the note is no longer pinned to
-    /// this application, its control is dropped here and the shared editor is closed.
+    /// this application, its control is dropped here and the shared editor and pin bar are closed.
     /// </summary>
     public void CompliteEditNote(NoteControl EdNote, bool FromButtons)
     {
@@ -810,6 +810,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             { 
                 mEditor.Visible = false;
                 EditComplite = false;
+                mHostsForm.EditedNote = null;
                 EditingNote = null;
             }
             EdNote.Dispose();

@@ -194,7 +194,9 @@ namespace ofSimpleNotes.Tests
                     Assert.Equal(((int)(OfficeApplications.Excel | OfficeApplications.Word | OfficeApplications.PowerPoint)).ToString(), Stored("for excel only").Attribute("applications").Value);
                     Menu(o.NotesControl(), "cbmPowerPoint", n);
                     Assert.Single(o.NoteControls());
-                    Assert.NotEmpty(Office.Answering(DialogResult.Yes, () => Menu(o.NotesControl(), "cbmWord", n)));
+                    Menu(nc, "bmEdit", n);
+                    Assert.NotEmpty(Office.Answering(DialogResult.Yes, () => Office.Call(Office.Field<Control>(nc.mHostsForm, "WordButton"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0))));
+                    Assert.False(nc.mHostsForm.Visible);
                     Assert.Empty(o.NoteControls());
                     Assert.Equal(((int)OfficeApplications.Excel).ToString(), Stored("for excel only").Attribute("applications").Value);
                 }
