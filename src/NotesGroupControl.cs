@@ -466,9 +466,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
       NoteControl ntcontrol = new NoteControl(this);
       this.Controls.Add(ntcontrol);
       ntcontrol.Location = pnt;
-      // The empty-pane hint is painted only when there are no notes. A repaint is forced here to
-      // clear it; IsNotesExists already counts the new control at this point.
-      if (!IsNotesExists())
+      // The empty-pane hint is painted only when there are no notes. A count of one means this
+      // is the first note, so a repaint is forced to clear it.
+      if (GetNotesCount() == 1)
         this.Invalidate();
 
       return ntcontrol;
