@@ -939,8 +939,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 else
                 {
                     // With no registered Outlook, ot is null and no application is created, so
-                    // nothing opens.
-                    Type ot = Type.GetTypeFromProgID("Outlook.Application", false);
+                    // nothing opens. Mono, which has no COM activation, throws instead; ot stays null.
+                    Type ot = null;
+                    try { ot = Type.GetTypeFromProgID("Outlook.Application", false); } catch (NotImplementedException) { }
 
                     if (ot != null)
                     {

@@ -250,5 +250,15 @@ namespace ofSimpleNotes.Tests
             Office.Call(n, "OnMouseClick", click);
             Assert.Same(n, o.NotesControl().EditingNote);
         });
+
+        [Fact]
+        public void LinkNote_OutlookLinkClickedOutsideOutlook_OpensNothing() => Office.Run(ohaWord, o =>
+        {
+            NoteControl n = Add(o.NotesControl(), "mail");
+            n.Link = LinkType.OutlookItem;
+            n.LinkText = "00000000A1B2C3D40001";
+            Office.Call(n, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, n.TextRectangle.X + 2, n.TextRectangle.Y + 2, 0));
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.TopLevel && !(f is ADXHostWindow));
+        });
     }
 }
