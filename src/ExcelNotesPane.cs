@@ -20,34 +20,26 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
         public ExcelNotesPane()
         {
-            if (AddinModule.CurrentInstance.ExcelApp == null) return;
+            // As in WordNotesPane: without an Excel application object no handlers are attached.
+            if (AddinModule.CurrentInstance.ExcelApp == null)
+                return;
 
             SuspendLayout();
             AutoScaleMode = AutoScaleMode.None;
-            Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((Byte)(0xCC)));
+            Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular,
+                                                                 System.Drawing.GraphicsUnit.Point, ((Byte) (0xCC)));
             Name = "ExcelNotesPane";
             Text = "Note&Do for Microsoft Office";
-            ADXBeforeTaskPaneShow += ShowingEventHandler;
-            ADXAfterTaskPaneShow += ShowEventHandler;
-            ADXAfterTaskPaneHide += (sender, e) => { if (NotesControl != null) NotesControl.StopEditNote(); };
-            ADXCloseButtonClick += (sender, e) =>
-            {
-                AddinModule.CurrentInstance.ShowNotesPane(false);
-                SimpleNotes.SetCommandBarAndRibbonButtonsPressedState(false);
-            };
-            ADXLeave += (sender, e) => { if (NotesControl != null && !NotesControl.MenuNotesShown) NotesControl.StopEditNote(); };
-            // As in WordNotesPane: the pane is never shrunk below its minimum size, and a minimized
-            // pane expands when text or files are dragged over it.
-            ADXSplitterMove += (sender, e) =>
-            {
-                if ((e.NewRegionSize.Width < Consts.PaneMinimumWidth / AutoScaleFactor.Width && Width - e.NewRegionSize.Width > 0)
-                    || (e.NewRegionSize.Height < Consts.PaneMinimumHeight / AutoScaleFactor.Height && Height - e.NewRegionSize.Height > 0))
-                    e.Cancel = true;
-            };
-            ADXDragOverMinimized += (sender, e) =>
-            {
-                if (e.Data.GetDataPresent(DataFormats.StringFormat) || e.Data.GetDataPresent(DataFormats.FileDrop)) e.Expand = true;
-            };
+
+            this.ADXBeforeTaskPaneShow += ShowingEventHandler;
+            this.ADXAfterTaskPaneShow += ShowEventHandler;
+            this.ADXAfterTaskPaneHide += HideEventHandler;
+
+            ADXLeave += ExcelNotesPane_ADXLeave;
+            ADXCloseButtonClick += ExcelNotesPane_ADXCloseButtonClick;
+
+            this.ADXSplitterMove += this.ExcelNotesPane_ADXSplitterMove;
+            this.ADXDragOverMinimized += this.ExcelNotesPane_ADXDragOverMinimized;
             ResumeLayout(false);
 
             Consts.InitialzieSizeConstantsAccordingWithDpi(this.CreateGraphics());
@@ -58,7 +50,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
         [Browsable(false)]
         public NotesGroupControl NotesControl
         {
-            get { return _mainControl == null ? null : _mainControl.NotesControl; }
+            get
+            {
+                if (_mainControl == null)
+                    return null;
+                return _mainControl.NotesControl;
+            }
         }
 
         private void InitializeMainControl()
@@ -68,8 +65,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             _mainControl.Dock = DockStyle.Fill;
             _mainControl.Parent = this;
             _mainControl.Visible = true;
-            _mainControl.ActiveTabChanged += (sender, e) => SimpleNotes.RegistryHelper.ActiveTab = _mainControl.ActiveTabType;
-            _mainControl.ToDoListViewer.CompletedTasksHiddenChanged += (sender, e) => SimpleNotes.RegistryHelper.CompletedTasksHidden = _mainControl.ToDoListViewer.CompletedTasksHidden;
+            _mainControl.ActiveTabChanged += MainControlActiveTabChangedEventHandler;
+            _mainControl.ToDoListViewer.CompletedTasksHiddenChanged += ToDoListViewerCompletedTasksHiddenChanged;
             ResumeLayout();
         }
 
@@ -95,21 +92,38 @@ namespace ObroVik.AddIns.ofSimpleNotes
         }
 
         /// <summary>
-        /// Mouse-wheel messages (0x020A) are marked handled and never reach the base window procedure.
+        /// Mouse-wheel messages are marked handled and never reach the base window procedure.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 0x020A) m.Result = IntPtr.Zero;
-            else base.WndProc(ref m);
+            const int WM_MOUSEWHEEL = 0x020A;
+
+            if (m.Msg == WM_MOUSEWHEEL)
+                m.Result = IntPtr.Zero;
+            else
+                base.WndProc(ref m);
+        }
+
+        private void HideEventHandler(object sender, ADXAfterTaskPaneHideEventArgs e)
+        {
+            if (NotesControl != null)
+                NotesControl.StopEditNote();
+        }
+
+        private void MainControlActiveTabChangedEventHandler(object sender, EventArgs e)
+        {
+            SimpleNotes.RegistryHelper.ActiveTab = _mainControl.ActiveTabType;
         }
 
         private void ShowingEventHandler(Object sender, ADXBeforeTaskPaneShowEventArgs e)
         {
-            if (SimpleNotes.ExcelNotStarted || _positionChangingByCode) return;
+            if (SimpleNotes.ExcelNotStarted || _positionChangingByCode)
+                return;
             ProcessCurrentPaneOrientation();
             if (SimpleNotes.RegistryHelper != null && SimpleNotes.RegistryHelper.PaneVisible)
             {
-                if (_mainControl == null) InitializeMainControl();
+                if (_mainControl == null)
+                    InitializeMainControl();
                 NotesControl.RefreshAllNotes();
                 _mainControl.ToDoListViewer.Presenter = HostTaskModel.Manager.GetHostReferencedTasksPresenter();
                 _mainControl.ActiveTabType = SimpleNotes.RegistryHelper.ActiveTab;
@@ -130,12 +144,32 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 _needToArrangeNotes = false;
                 _positionChangingByCode = true;
-                if (_newAllowedTaskPanePosition != Item.Position) Item.Position = _newAllowedTaskPanePosition;
+                if (_newAllowedTaskPanePosition != Item.Position)
+                    Item.Position = _newAllowedTaskPanePosition;
                 _positionChangingByCode = false;
                 _newAllowedTaskPanePosition = default(ADXExcelTaskPanePosition);
             }
             SimpleNotes.SetCommandBarAndRibbonButtonsPressedState(true);
-            if (_needToArrangeNotes) NotesControl.AutoRegularizeNotes(false);
+            if (_needToArrangeNotes)
+                NotesControl.AutoRegularizeNotes(false);
+        }
+
+        private void ToDoListViewerCompletedTasksHiddenChanged(Object sender, EventArgs e)
+        {
+            SimpleNotes.RegistryHelper.CompletedTasksHidden = _mainControl.ToDoListViewer.CompletedTasksHidden;
+        }
+
+        private void ExcelNotesPane_ADXCloseButtonClick(Object sender, ADXCloseButtonClickEventArgs e)
+        {
+            AddinModule.CurrentInstance.ShowNotesPane(false);
+            SimpleNotes.SetCommandBarAndRibbonButtonsPressedState(false);
+        }
+
+        private void ExcelNotesPane_ADXLeave(Object sender, ADXLeaveEventArgs e)
+        {
+            // As in WordNotesPane: an edit is kept while the notes menu is open.
+            if (!NotesControl.MenuNotesShown)
+                NotesControl.StopEditNote();
         }
 
         internal void RefreshOneNote(Note RefreshedNote)
@@ -151,6 +185,33 @@ namespace ObroVik.AddIns.ofSimpleNotes
         internal void RefreshAllNotes()
         {
             NotesControl.RefreshAllNotes();
+        }
+
+        /// <summary>
+        /// As in WordNotesPane: the pane is never shrunk below its minimum size.
+        /// </summary>
+        private void ExcelNotesPane_ADXSplitterMove(Object sender, ADXSplitterMoveEventArgs e)
+        {
+            if (e.NewRegionSize.Width < Consts.PaneMinimumWidth / AutoScaleFactor.Width)
+            {
+                if (Width - e.NewRegionSize.Width > 0)
+                    e.Cancel = true;
+            }
+
+            if (e.NewRegionSize.Height < Consts.PaneMinimumHeight / AutoScaleFactor.Height)
+            {
+                if (Height - e.NewRegionSize.Height > 0)
+                    e.Cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// A minimized pane expands when text or files are dragged over it.
+        /// </summary>
+        private void ExcelNotesPane_ADXDragOverMinimized(Object sender, ADXDragOverMinimizedEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.StringFormat) || e.Data.GetDataPresent(DataFormats.FileDrop))
+                e.Expand = true;
         }
     }
 }
