@@ -11,18 +11,23 @@ namespace ObroVik.AddIns.ofSimpleNotes
 		/// </summary>
 		public static string GetOutlookItemString(object item)
 		{
-			switch (item)
-			{
-				case Outlook.MailItem mail: return mail.Subject;
-				case Outlook.AppointmentItem appointment: return appointment.Subject;
-				case Outlook.ContactItem contact: return contact.Subject;
-				case Outlook.JournalItem journal: return journal.Subject;
-				case Outlook.NoteItem note: return note.Subject;
-				case Outlook.PostItem post: return post.Subject;
-				case Outlook.TaskItem task: return task.Subject;
-				case Outlook.ReportItem report: return report.Subject;
-				default: return string.Empty;
-			}
+			if (item is Outlook.MailItem)
+				return (item as Outlook.MailItem).Subject;
+			if (item is Outlook.AppointmentItem)
+				return (item as Outlook.AppointmentItem).Subject;
+			if (item is Outlook.ContactItem)
+				return (item as Outlook.ContactItem).Subject;
+			if (item is Outlook.JournalItem)
+				return (item as Outlook.JournalItem).Subject;
+			if (item is Outlook.NoteItem)
+				return (item as Outlook.NoteItem).Subject;
+			if (item is Outlook.PostItem)
+				return (item as Outlook.PostItem).Subject;
+			if (item is Outlook.TaskItem)
+				return (item as Outlook.TaskItem).Subject;
+			if (item is Outlook.ReportItem)
+				return (item as Outlook.ReportItem).Subject;
+			return string.Empty;
 		}
 
 		/// <summary>
@@ -31,7 +36,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
 		/// </summary>
 		internal static void ReleaseComObject(object o)
 		{
-			if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
+			if (Marshal.IsComObject(o))
+				Marshal.ReleaseComObject(o);
 		}
 	}
 }
