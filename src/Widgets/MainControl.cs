@@ -12,6 +12,8 @@ using ObroVik.AddIns.Common.XL;
 
 namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 {
+  using static SimpleNotes;
+
   /// <summary>
   /// User-painted side panel: the background and both tabs are drawn in OnPaint, and the two
   /// content controls share TabContentLocation so that only the one for the active tab is visible.
@@ -40,7 +42,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
     {
       InitializeComponent();
 
-      BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
+      BackColor = MainControlSettings.BackgroundColor;
 
       // Every mouse move invalidates the whole control, so the double buffering here keeps the
       // repaints from flickering.
@@ -105,10 +107,10 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       // Sized from the designer size and then anchored on all sides, so the margins stay fixed
       // when the panel is resized. For example, with both horizontal offsets at 5 the width is 289
       // - 10 - 10 = 269.
-      Size notesControlContainerSize = new Size(Bounds.Width - 2 * SimpleNotes.MainControlSettings.PanelHorizontalOffset - 2 * SimpleNotes.MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - SimpleNotes.MainControlSettings.TabContentVerticalOffset);
+      Size notesControlContainerSize = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
+        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
 
-      _notesControlContainer.BackColor = SimpleNotes.MainControlSettings.PaneBackgroundColor;
+      _notesControlContainer.BackColor = MainControlSettings.PaneBackgroundColor;
       _notesControlContainer.Location = TabContentLocation;
       _notesControlContainer.Parent = this;
       _notesControlContainer.Size = notesControlContainerSize;
@@ -124,26 +126,26 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       _todoViewer.Location = TabContentLocation;
       _todoViewer.Parent = this;
 
-      Size size = new Size(Bounds.Width - 2 * SimpleNotes.MainControlSettings.PanelHorizontalOffset - 2 * SimpleNotes.MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - SimpleNotes.MainControlSettings.TabContentVerticalOffset);
+      Size size = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
+        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
 
       _todoViewer.Size = size;
     }
 
     private void InitializeToolButtons()
     {
-      _pictureEditAbout.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
-      _pictureEditHelp.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
-      _pictureEditMail.BackColor = SimpleNotes.MainControlSettings.BackgroundColor;
-      _pictureEditAbout.EditValue = SimpleNotes.Skin.AboutButton;
-      _pictureEditHelp.EditValue = SimpleNotes.Skin.HelpButton;
-      _pictureEditMail.EditValue = SimpleNotes.Skin.MailButton;
+      _pictureEditAbout.BackColor = MainControlSettings.BackgroundColor;
+      _pictureEditHelp.BackColor = MainControlSettings.BackgroundColor;
+      _pictureEditMail.BackColor = MainControlSettings.BackgroundColor;
+      _pictureEditAbout.EditValue = Skin.AboutButton;
+      _pictureEditHelp.EditValue = Skin.HelpButton;
+      _pictureEditMail.EditValue = Skin.MailButton;
       // The buttons are laid out right to left, each one from the previous button's X, so this
       // order must be kept. For example, the mail button's X is 289 -
       // LastToolButtonHorizontalRightOffset - 18.
-      _pictureEditMail.Location = new Point(Bounds.Width - SimpleNotes.MainControlSettings.LastToolButtonHorizontalRightOffset - _pictureEditMail.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
-      _pictureEditHelp.Location = new Point(_pictureEditMail.Location.X - SimpleNotes.MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditHelp.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
-      _pictureEditAbout.Location = new Point(_pictureEditHelp.Location.X - SimpleNotes.MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditAbout.Size.Width, SimpleNotes.MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditMail.Location = new Point(Bounds.Width - MainControlSettings.LastToolButtonHorizontalRightOffset - _pictureEditMail.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditHelp.Location = new Point(_pictureEditMail.Location.X - MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditHelp.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
+      _pictureEditAbout.Location = new Point(_pictureEditHelp.Location.X - MainControlSettings.HorizontalOffsetBetweenToolButtons - _pictureEditAbout.Size.Width, MainControlSettings.ToolButtonsVerticalOffset);
     }
 
     protected override void OnMouseClick(MouseEventArgs e)
@@ -247,12 +249,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditAboutMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditAbout.Image = SimpleNotes.Skin.AboutButtonHighlighted;
+      _pictureEditAbout.Image = Skin.AboutButtonHighlighted;
     }
 
     private void PictureEditAboutMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditAbout.Image = SimpleNotes.Skin.AboutButton;
+      _pictureEditAbout.Image = Skin.AboutButton;
     }
 
     private void PictureEditHelpClickEventHandler(object sender, EventArgs e)
@@ -260,7 +262,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       Cursor = Cursors.WaitCursor;
 
       // On the first run the help file opens at its first-start page instead of its default page.
-      if (SimpleNotes.RegistryHelper.FirstStart)
+      if (RegistryHelper.FirstStart)
       {
         adxHtmlHelp.ShowHelp(Path.Combine(adxUtils.GetAppDirectory(), Path.GetFileName("help.chm")), "/first-start.html");
       }
@@ -274,12 +276,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditHelpMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditHelp.Image = SimpleNotes.Skin.HelpButtonHighlighted;
+      _pictureEditHelp.Image = Skin.HelpButtonHighlighted;
     }
 
     private void PictureEditHelpMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditHelp.Image = SimpleNotes.Skin.HelpButton;
+      _pictureEditHelp.Image = Skin.HelpButton;
     }
 
     private void PictureEditMailClickEventHandler(object sender, EventArgs e)
@@ -293,12 +295,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     private void PictureEditMailMouseEnterEventHandler(object sender, EventArgs e)
     {
-      _pictureEditMail.Image = SimpleNotes.Skin.MailButtonHighlighted;
+      _pictureEditMail.Image = Skin.MailButtonHighlighted;
     }
 
     private void PictureEditMailMouseLeaveEventHandler(object sender, EventArgs e)
     {
-      _pictureEditMail.Image = SimpleNotes.Skin.MailButton;
+      _pictureEditMail.Image = Skin.MailButton;
     }
 
     protected override void Dispose(bool disposing)
@@ -413,7 +415,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
     static MainControl()
     {
-      TabContentLocation = new Point(SimpleNotes.MainControlSettings.PanelHorizontalOffset + SimpleNotes.MainControlSettings.TabContentHorizontalOffset, SimpleNotes.MainControlSettings.PanelTopVerticalOffset + SimpleNotes.MainControlSettings.TabContentVerticalOffset);
+      TabContentLocation = new Point(MainControlSettings.PanelHorizontalOffset + MainControlSettings.TabContentHorizontalOffset, MainControlSettings.PanelTopVerticalOffset + MainControlSettings.TabContentVerticalOffset);
     }
   }
 }
