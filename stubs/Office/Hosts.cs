@@ -17,34 +17,27 @@ namespace OfficeHosts
 
     public abstract class HostApplication
     {
-        protected HostApplication(string name, string version, int uiLanguage, int installLanguage)
-        {
-            Name = name;
-            Version = version;
-            LanguageSettings = new HostLanguageSettings(uiLanguage, installLanguage);
-        }
+        // Office 2016 in English, started by the user.
+        protected HostApplication(string name) { Name = name; }
         public string Name { get; }
-        public string Version { get; }
-        public bool UserControl { get; set; } = true;
-        public LanguageSettings LanguageSettings { get; }
+        public string Version { get; } = "16.0";
+        public bool UserControl { get; } = true;
+        public LanguageSettings LanguageSettings { get; } = new HostLanguageSettings(1033, 1033);
     }
 
     public class ExcelApplication : HostApplication, Microsoft.Office.Interop.Excel._Application
     {
-        public ExcelApplication(string version = "16.0", int uiLanguage = 1033, int installLanguage = 1033)
-            : base("Microsoft Excel", version, uiLanguage, installLanguage) { }
+        public ExcelApplication() : base("Microsoft Excel") { }
     }
 
     public class WordApplication : HostApplication, Microsoft.Office.Interop.Word._Application
     {
-        public WordApplication(string version = "16.0", int uiLanguage = 1033, int installLanguage = 1033)
-            : base("Microsoft Word", version, uiLanguage, installLanguage) { }
+        public WordApplication() : base("Microsoft Word") { }
     }
 
     public class PowerPointApplication : HostApplication, Microsoft.Office.Interop.PowerPoint._Application
     {
-        public PowerPointApplication(string version = "16.0", int uiLanguage = 1033, int installLanguage = 1033)
-            : base("Microsoft PowerPoint", version, uiLanguage, installLanguage) { }
+        public PowerPointApplication() : base("Microsoft PowerPoint") { }
     }
 
     public class OutlookApplication : HostApplication, Outlook.Application
@@ -53,8 +46,7 @@ namespace OfficeHosts
         public OutlookExplorer Explorer { get; } = new OutlookExplorer();
 
         // A small mail store; every item is selected in the explorer.
-        public OutlookApplication(string version = "16.0", int uiLanguage = 1033, int installLanguage = 1033)
-            : base("Outlook", version, uiLanguage, installLanguage)
+        public OutlookApplication() : base("Outlook")
         {
             Items.Add(new OutlookMailItem("00000000A1B2C3D40001", "Quarterly report", "Hi,\r\nthe figures for the quarter are attached.\r\nAnn"));
             Items.Add(new OutlookAppointmentItem("00000000A1B2C3D40002", "Team meeting", "Room 4, Monday 10:00."));

@@ -6,9 +6,9 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { Default, True, False }
-    public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
-    public enum VertAlignment { Default, Top, Center, Bottom }
+    public enum DefaultBoolean { Default, False }
+    public enum EditorShowMode { Default, Click }
+    public enum VertAlignment { Default, Center }
 
     public class AppearanceOptions
     {

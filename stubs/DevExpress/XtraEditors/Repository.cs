@@ -8,9 +8,9 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple }
+    public enum BorderStyles { Default, NoBorder }
     public enum CheckStyles { Standard, UserDefined }
-    public enum StyleIndeterminate { Grayed, Unchecked, Inactive }
+    public enum StyleIndeterminate { Grayed }
 }
 
 namespace DevExpress.XtraEditors.Repository
