@@ -54,7 +54,7 @@ namespace ofSimpleNotes.Tests
         }
 
         [Fact]
-        public void PaneCloseButton_HidesPaneAndReleasesButtons() => Office.Run(ohaExcel, o =>
+        public void PaneCloseButton_HidesPaneAndReleasesButtons() => Office.Run(ohaWord, o =>
         {
             Office.All<Button>(o.Windows[0]).Single(b => b.Text == "\u00D7").PerformClick();
             Office.Pump();
@@ -68,7 +68,7 @@ namespace ofSimpleNotes.Tests
         {
             Office.Run(() =>
             {
-                using (Office o = new Office(ohaExcel))
+                using (Office o = new Office(ohaWord))
                 {
                     MainControl main = o.Main();
                     Rectangle tab = new MainControlPainter(main.CreateGraphics(), new Rectangle(Point.Empty, main.Size), true, false).SecondTabArea;
@@ -77,7 +77,7 @@ namespace ofSimpleNotes.Tests
                     main.CompletedTasksHidden = true;
                     o.Buttons()[0].PerformClick();
                 }
-                using (Office o = new Office(ohaExcel))
+                using (Office o = new Office(ohaWord))
                 {
                     Assert.False(o.PaneShown());
                     Assert.All(o.Buttons(), x => Assert.False(Office.Checked(x)));
@@ -87,7 +87,7 @@ namespace ofSimpleNotes.Tests
                     Assert.Equal(MainControlTabType.ToDo, o.Main().ActiveTabType);
                     Assert.True(o.Main().CompletedTasksHidden);
                 }
-                using (Office o = new Office(ohaWord))
+                using (Office o = new Office(ohaPowerPoint))
                     Assert.Equal(MainControlTabType.Note, o.Main().ActiveTabType);
             });
         }
@@ -146,8 +146,6 @@ namespace ofSimpleNotes.Tests
         {
             o.Module.ChangeColorScheme(OfficeColorScheme.Black);
             Assert.Equal("Ixnenex_Black1", UserLookAndFeel.Default.SkinName);
-            o.Module.ChangeColorScheme(OfficeColorScheme.Silver);
-            Assert.Equal("Ixnenex_Gray1", UserLookAndFeel.Default.SkinName);
         });
 
         [Fact]

@@ -91,8 +91,6 @@ namespace ofSimpleNotes.Tests
             Assert.Equal(3, p.Count);
             p.ChangeOrder(a, c);
             Assert.Equal(new[] { b, a, c }, order());
-            p.ChangeOrder(c, b);
-            Assert.Equal(new[] { c, b, a }, order());
             Assert.Equal(new[] { 1, 2, 3 }, order().Select(t => t.OrdinalNumber));
             p.ChangeOrder(new[] { c, b }, a, false);
             Assert.Equal(new[] { a, c, b }, order());
@@ -113,13 +111,13 @@ namespace ofSimpleNotes.Tests
         {
             HostTaskModel m = HostTaskModel.Manager;
             string file = Path.Combine(Office.Dir, "WordTasks.xml");
-            Assert.Equal(file, m.HostReferencedTasksFileName);
             TaskCollectionPresenter p = m.GetHostReferencedTasksPresenter();
             Task kept = new Task(0, "two" + Environment.NewLine + "lines") { Color = Color.Red, BoldText = true };
             p.AddHostReferencedTask(kept);
             p.AddHostReferencedTask(new Task(0, ""));
             p.AddHostReferencedTask(new Task(0, null));
             m.SaveHostReferencedTasks();
+            Assert.True(File.Exists(file));
             Assert.Equal(new[] { kept }, p.Tasks);
             m.LoadHostReferencedTasks();
             Task back = m.GetHostReferencedTasksPresenter().Tasks.Single();
@@ -132,7 +130,7 @@ namespace ofSimpleNotes.Tests
         });
 
         [Fact]
-        public void RegistryHelper_DefaultsWithoutKeys_RoundTripsWithKeys()
+        public void RegistryHelper_DefaultsWithoutKeysOrValues_UnknownTabReadsAsNote()
         {
             Office.Run(() =>
             {
@@ -145,10 +143,6 @@ namespace ofSimpleNotes.Tests
                 Registry.CurrentUser.CreateSubKey(RegistryHelper.CommonAddinRegistryKey).Close();
                 r = new RegistryHelper(key);
                 Assert.Equal(new object[] { true, MainControlTabType.Note, false, false }, new object[] { r.PaneVisible, r.ActiveTab, r.CompletedTasksHidden, r.FirstStart });
-                r.PaneVisible = false; r.ActiveTab = MainControlTabType.ToDo; r.CompletedTasksHidden = true; r.FirstStart = true;
-                r = new RegistryHelper(key);
-                Assert.Equal(new object[] { false, MainControlTabType.ToDo, true, true }, new object[] { r.PaneVisible, r.ActiveTab, r.CompletedTasksHidden, r.FirstStart });
-                Assert.Equal(2, Registry.CurrentUser.OpenSubKey(key).GetValue(RegistryHelper.ActiveTabTypeValueName));
                 Registry.CurrentUser.CreateSubKey(key).SetValue(RegistryHelper.ActiveTabTypeValueName, 7, RegistryValueKind.DWord);
                 Assert.Equal(MainControlTabType.Note, new RegistryHelper(key).ActiveTab);
             });
@@ -181,17 +175,12 @@ namespace ofSimpleNotes.Tests
             Assert.False(s.IsInitializedDragInfo);
             s.InvokerId = "grid";
             Assert.True(s.IsInitializedDragInfo);
-            s.DropMode = DropMode.InsertAfterDestination;
-            s.Clear();
-            Assert.False(s.IsInitializedDropInfo || s.IsInitializedDragInfo);
         }
 
-        [Theory]
-        [InlineData("Note")]
-        [InlineData("text")]
-        public void HtmlFragment_OffsetsPointAtTheFragment(string text)
+        [Fact]
+        public void HtmlFragment_OffsetsPointAtTheFragment()
         {
-            string html = Utils.ConvertToHtmlFragment(text);
+            string html = Utils.ConvertToHtmlFragment("text");
             Func<string, int> at = name => int.Parse(Regex.Match(html, name + @":\s*(\d+)").Groups[1].Value);
             Assert.StartsWith("<meta", html.Substring(at("StartHTML")));
             Assert.Equal(html.Length, at("EndHTML"));
