@@ -77,7 +77,7 @@ namespace ofSimpleNotes.Tests
         }
 
         [Fact]
-        public void EditAndInsertBeforeFocused_CtrlInsert()
+        public void EditAndInsertBeforeFocused_CtrlInsertAndMenuOverTask()
         {
             Run(l =>
             {
@@ -88,6 +88,14 @@ namespace ofSimpleNotes.Tests
                 Assert.Equal(3, l.All.Length);
                 Assert.Same(l.Tasks.GetFocusedTask(), l.All[1]);
                 Assert.Equal(new[] { 1, 2, 3 }, l.All.Select(t => t.OrdinalNumber));
+                l.Type("c");
+                MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, l.RowPoint(a).X, l.RowPoint(a).Y, 0);
+                Office.Call(l.Grid, "OnMouseDown", right);
+                Office.Call(l.Grid, "OnMouseUp", right);
+                Office.Field<ContextMenuStrip>(Office.Field<PopupMenu>(l.Tasks, "_popupMenu"), "strip").Items.Cast<ToolStripItem>().First(i => i.Text == "Add a new task").PerformClick();
+                Office.Pump();
+                l.Type("d");
+                Assert.Equal(new[] { "d", "a", "c", "b" }, l.All.Select(t => t.Text));
             });
         }
 

@@ -121,8 +121,9 @@ namespace DevExpress.XtraBars
             strip.Closed += (s, e) =>
             {
                 // A check item with CloseSubMenuOnClick = false leaves the menu open: it is shown again where it was.
+                // Mono closes the menu before the item's Click, so the close-up is posted to come after the click.
                 if (keepOpen) { keepOpen = false; strip.BeginInvoke((Action)(() => strip.Show(screenPoint))); }
-                else CloseUp?.Invoke(this, EventArgs.Empty);
+                else strip.BeginInvoke((Action)(() => { if (s == strip) CloseUp?.Invoke(this, EventArgs.Empty); }));
             };
             strip.Show(screenPoint);
         }
