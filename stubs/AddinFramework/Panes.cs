@@ -87,6 +87,8 @@ namespace ObroVik.MSO
             if (item.CloseButton) HeaderButton("\u00D7", (s, e) => { RaiseCloseButtonClick(); Hide(); });
             header.DragEnter += (s, e) => { if (minimized && RaiseDragOverMinimized(e.Data)) Minimize(false); };
             Region.Controls.Add(this);
+            // Mono raises no Leave on a form that is not top-level, so the pane's leave follows its region's.
+            Region.Leave += (s, e) => { if (shown) RaiseLeave(); };
             Region.Layout += (s, e) => { int top = PaneItem.AlwaysShowHeader || PaneItem.CloseButton ? header.Height : 0; SetBounds(0, top, Region.ClientSize.Width, Math.Max(0, Region.ClientSize.Height - top)); };
             Region.Controls.Add(header);
             splitter = new Splitter { Visible = false, MinSize = 20 };
@@ -173,12 +175,6 @@ namespace ObroVik.MSO
             Region.Visible = splitter.Visible = false;
             base.SetVisibleCore(false);
             if (was) RaiseAfterHide();
-        }
-
-        protected override void OnLeave(EventArgs e)
-        {
-            base.OnLeave(e);
-            if (shown) RaiseLeave();
         }
     }
 }

@@ -95,7 +95,7 @@ namespace ofSimpleNotes.Tests
         });
 
         [Fact]
-        public void EditNote_EnterCommitsEscDiscardsShiftEnterBreaksEmptiedIsDeleted() => Office.Run(ohaExcel, o =>
+        public void EditNote_EnterOrLeavingPaneCommitsEscDiscardsShiftEnterBreaksEmptiedIsDeleted() => Office.Run(ohaExcel, o =>
         {
             NotesGroupControl nc = o.NotesControl();
             NoteControl n = Add(nc, "first");
@@ -119,6 +119,12 @@ namespace ofSimpleNotes.Tests
             Key(nc, Keys.Return);
             Assert.Empty(o.NoteControls());
             Assert.Empty(Stored());
+            Menu(nc, "bmAddNote");
+            nc.mEditor.Text = "left";
+            Office.All<RichTextBox>(o.Windows[0]).First().Focus();
+            Office.Pump();
+            Assert.False(nc.mEditor.Visible);
+            Assert.NotNull(Stored("left"));
         });
 
         [Fact]
