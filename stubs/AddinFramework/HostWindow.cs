@@ -122,6 +122,15 @@ namespace ObroVik.MSO
             base.OnShown(e);
         }
 
+        // Excel's pane follows the active window: going to another Excel window docks its panes where the item is and runs their show cycle again.
+        private static ADXHostWindow lastActive;
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            if (module.Host == ADXOfficeHostApp.ohaExcel && lastActive != null && lastActive != this) foreach (ADXPane p in panes) { p.Redock(); p.ShowCycle(); }
+            lastActive = this;
+        }
+
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             return module.KeyDown(keyData) || base.ProcessCmdKey(ref msg, keyData);

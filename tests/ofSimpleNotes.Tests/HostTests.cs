@@ -195,6 +195,21 @@ namespace ofSimpleNotes.Tests
                     Office.Pump();
                     Assert.Empty(o.NoteControls(1));
                 }
+                // Excel: the other window's pane catches up when that window is activated (a window manager's part), toggle included.
+                using (Office o = new Office(ohaExcel, windows: 2))
+                {
+                    Action<int> activate = i => { Office.Call(o.Windows[i], "OnActivated", EventArgs.Empty); Office.Pump(); };
+                    activate(0);
+                    NoteControl n = o.NotesControl(0).AddNote(new Point(60, 20));
+                    o.NotesControl(0).mEditor.Text = "excel";
+                    n.StopEditNote(true);
+                    activate(1);
+                    Assert.Equal("excel", o.NoteControls(1).Single().Text);
+                    activate(0);
+                    o.Buttons(0)[0].PerformClick();
+                    activate(1);
+                    Assert.False(o.PaneShown(0) || o.PaneShown(1));
+                }
             });
         }
     }
