@@ -60,6 +60,7 @@ namespace ObroVik.MSO
         internal Panel Region;
         private Splitter splitter;
         private Panel header;
+        private Button restore;
         private Size size, before;
         private bool inBeforeShow, wanted, shown, minimized;
 
@@ -83,7 +84,7 @@ namespace ObroVik.MSO
             ContextMenuStrip moves = new ContextMenuStrip();
             foreach (DockStyle d in item.AllowedDocks()) { DockStyle to = d; moves.Items.Add("Move to " + d, null, (s, e) => MoveTo(to)); }
             if (item.IsDragDropAllowed) HeaderButton("\u25BE", (s, e) => moves.Show(header, new Point(header.Width - 66, header.Height)));
-            HeaderButton("\u2013", (s, e) => Minimize(!minimized));
+            restore = HeaderButton("\u2013", (s, e) => Minimize(!minimized));
             if (item.CloseButton) HeaderButton("\u00D7", (s, e) => { RaiseCloseButtonClick(); Hide(); });
             header.DragEnter += (s, e) => { if (minimized && RaiseDragOverMinimized(e.Data)) Minimize(false); };
             Region.Controls.Add(this);
@@ -99,12 +100,13 @@ namespace ObroVik.MSO
             Redock();
         }
 
-        private void HeaderButton(string text, EventHandler click)
+        private Button HeaderButton(string text, EventHandler click)
         {
             Button b = new Button { Text = text, Dock = DockStyle.Right, Width = 22, FlatStyle = FlatStyle.Flat, TabStop = false };
             b.FlatAppearance.BorderSize = 0;
             b.Click += click;
             header.Controls.Add(b);
+            return b;
         }
 
         private bool Vertical { get { return Region.Dock == DockStyle.Left || Region.Dock == DockStyle.Right; } }
@@ -112,7 +114,7 @@ namespace ObroVik.MSO
         internal void Redock()
         {
             Region.Dock = splitter.Dock = PaneItem.Dock;
-            if (Vertical) Region.Width = size.Width; else Region.Height = minimized ? header.Height : size.Height + header.Height;
+            Minimize(minimized);
             splitter.SendToBack();
             Region.SendToBack();
         }
@@ -120,6 +122,8 @@ namespace ObroVik.MSO
         private void Minimize(bool on)
         {
             minimized = on;
+            // A side pane shrinks to one button's width: the "\u2013" that restores it is the one kept in sight.
+            restore.Dock = on && Vertical ? DockStyle.Left : DockStyle.Right;
             if (Vertical) Region.Width = on ? header.Height : size.Width; else Region.Height = on ? header.Height : size.Height + header.Height;
             splitter.Enabled = !on;
         }
@@ -172,6 +176,7 @@ namespace ObroVik.MSO
             if (value) { if (!shown) ShowCycle(); return; }
             bool was = shown;
             shown = false;
+            Minimize(false);
             Region.Visible = splitter.Visible = false;
             base.SetVisibleCore(false);
             if (was) RaiseAfterHide();
