@@ -1,6 +1,5 @@
 // Stand-in for the maker's shared library (ObroVik.AddIns.Templates): the product details and the About dialog.
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -41,8 +40,8 @@ namespace ObroVik.AddIns.Templates
                 Font = new Font(Font.FontFamily, 11f, FontStyle.Bold), Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
 
             FlowLayoutPanel links = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(12, 8, 12, 0) };
-            AddLink(links, "Home page: ", info.HomePage, () => Open(info.HomePage));
-            AddLink(links, "Buy: ", info.BuyPage, () => Open(info.BuyPage));
+            AddLink(links, "Home page: ", info.HomePage, () => adxHtmlHelp.Open(info.HomePage));
+            AddLink(links, "Buy: ", info.BuyPage, () => adxHtmlHelp.Open(info.BuyPage));
             AddLink(links, "Help: ", Path.GetFileName(info.HelpFile ?? ""), () => adxHtmlHelp.ShowHelp(info.HelpFile));
 
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 38 };
@@ -63,7 +62,7 @@ namespace ObroVik.AddIns.Templates
         public void btnSupport_ItemClick(object sender, ItemClickEventArgs e)
         {
             Close();
-            Open(info.SupportMailAddress);
+            adxHtmlHelp.Open(info.SupportMailAddress);
         }
 
         private static void AddLink(Control parent, string caption, string text, Action open)
@@ -72,12 +71,6 @@ namespace ObroVik.AddIns.Templates
             LinkLabel link = new LinkLabel { Text = caption + text, AutoSize = true, LinkArea = new LinkArea(caption.Length, text.Length) };
             link.LinkClicked += (s, e) => open();
             parent.Controls.Add(link);
-        }
-
-        private static void Open(string target)
-        {
-            try { Process.Start(target); }
-            catch (Exception) { }
         }
     }
 }

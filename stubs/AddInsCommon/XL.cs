@@ -26,11 +26,21 @@ namespace ObroVik.AddIns.Common.XL
         public static void ShowHelp(string file, string topic)
         {
             if (!File.Exists(file)) return;
-            try
-            {
-                if (Environment.OSVersion.Platform == PlatformID.Unix || string.IsNullOrEmpty(topic)) Process.Start(file);
-                else Process.Start("hh.exe", "\"" + file + "::" + topic + "\"");
-            }
+            if (!IsWindows || string.IsNullOrEmpty(topic)) Open(file);
+            else Open("hh.exe", "\"" + file + "::" + topic + "\"");
+        }
+
+        private static bool IsWindows { get { return Environment.OSVersion.Platform == PlatformID.Win32NT; } }
+
+        // A file or URL opens in the system's viewer: the shell's on Windows, xdg-open's elsewhere; a missing viewer is ignored.
+        internal static void Open(string target)
+        {
+            if (IsWindows) Open(target, null); else Open("xdg-open", "\"" + target + "\"");
+        }
+
+        private static void Open(string program, string arguments)
+        {
+            try { Process.Start(program, arguments); }
             catch (Exception) { }
         }
     }
