@@ -1,6 +1,7 @@
 // The start: one short program that plays an Office host (Word, Excel, PowerPoint or Outlook) for the add-in,
 // through the stand-ins. Usage: OfficeHost <Word|Excel|PowerPoint|Outlook> [windows]
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -56,7 +57,7 @@ static class Program
         if (host == ADXOfficeHostApp.ohaPowerPoint)
             return new Label { Text = "Slide 1 of presentation " + n, TextAlign = System.Drawing.ContentAlignment.MiddleCenter, BackColor = System.Drawing.Color.White, Font = new System.Drawing.Font("Arial", 24) };
         if (host == ADXOfficeHostApp.ohaWord)
-            return new RichTextBox { Text = "Document " + n + "\n\nSelect text here and drag it into the pane to make a note or a task." };
+            return new WordDocument { Text = "Document " + n + "\n\nSelect text here and drag it into the pane to make a note or a task." };
 
         // Outlook's explorer: its items can be dragged into the pane as Outlook items.
         OutlookApplication ol = (OutlookApplication)app;
@@ -76,5 +77,46 @@ static class Program
             list.DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
         };
         return list;
+    }
+}
+
+// Word's document. Mono's RichTextBox neither drags its selected text nor takes drops: here a press inside the
+// selection and a move past the drag size drags the text, and dropped text is inserted where it is dropped.
+class WordDocument : RichTextBox
+{
+    Point? press;
+    public WordDocument() { AllowDrop = true; }
+
+    protected override void OnMouseDown(MouseEventArgs e)
+    {
+        int i = GetCharIndexFromPosition(e.Location);
+        press = e.Button == MouseButtons.Left && SelectionLength > 0 && i >= SelectionStart && i < SelectionStart + SelectionLength ? e.Location : (Point?)null;
+        if (press == null) base.OnMouseDown(e);
+    }
+
+    protected override void OnMouseMove(MouseEventArgs e)
+    {
+        if (press == null) { base.OnMouseMove(e); return; }
+        Size d = SystemInformation.DragSize;
+        if (Math.Abs(e.X - press.Value.X) <= d.Width && Math.Abs(e.Y - press.Value.Y) <= d.Height) return;
+        press = null;
+        DoDragDrop(SelectedText, DragDropEffects.Copy);
+    }
+
+    // A press inside the selection that does not drag is a click: it puts the caret there.
+    protected override void OnMouseUp(MouseEventArgs e)
+    {
+        if (press != null) Select(GetCharIndexFromPosition(e.Location), 0);
+        press = null;
+        base.OnMouseUp(e);
+    }
+
+    protected override void OnDragOver(DragEventArgs e) { e.Effect = e.Data.GetDataPresent(DataFormats.UnicodeText) ? e.AllowedEffect & (DragDropEffects.Copy | DragDropEffects.Move) : DragDropEffects.None; base.OnDragOver(e); }
+
+    protected override void OnDragDrop(DragEventArgs e)
+    {
+        Select(GetCharIndexFromPosition(PointToClient(new Point(e.X, e.Y))), 0);
+        SelectedText = (string)e.Data.GetData(DataFormats.UnicodeText);
+        base.OnDragDrop(e);
     }
 }
