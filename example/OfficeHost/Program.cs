@@ -55,7 +55,8 @@ static class Program
             return grid;
         }
         if (host == ADXOfficeHostApp.ohaPowerPoint)
-            return new Label { Text = "Slide 1 of presentation " + n, TextAlign = System.Drawing.ContentAlignment.MiddleCenter, BackColor = System.Drawing.Color.White, Font = new System.Drawing.Font("Arial", 24) };
+            // A read-only text box, not a label: a click on the slide takes the focus from the pane, as in PowerPoint.
+            return new TextBox { Text = "Slide 1 of presentation " + n, Multiline = true, ReadOnly = true, TextAlign = HorizontalAlignment.Center, BackColor = System.Drawing.Color.White, Font = new System.Drawing.Font("Arial", 24) };
         if (host == ADXOfficeHostApp.ohaWord)
             return new WordDocument { Text = "Document " + n + "\n\nSelect text here and drag it into the pane to make a note or a task." };
 
