@@ -1065,13 +1065,17 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 this.ShadowControl.Dispose();
             }
             this.ShadowControl = null;
-            // Disposing the note being edited hides the editor so it does not remain over a
-            // removed note.
+            // Disposing the note being edited hides and clears the editor, as StopEditNote does, so
+            // it does not remain over a removed note.
             if (this == this.ParentGroup.EditingNote)  {
                 this.ParentGroup.EditComplite = true;
                 this.ParentGroup.mHostsForm.EditedNote = null;
                 if ((this.ParentGroup.mEditor != null) && (this.ParentGroup.mEditor.Visible))
                 {
+                    this.ParentGroup.mEditor.RaiseEditorEvents = false;
+                    this.ParentGroup.mEditor.EditedNote = null;
+                    this.ParentGroup.mEditor.Clear();
+                    this.ParentGroup.mEditor.ClearUndo();
                     this.ParentGroup.mEditor.Visible = false;
                 }
             } 

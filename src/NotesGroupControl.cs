@@ -808,6 +808,11 @@ namespace ObroVik.AddIns.ofSimpleNotes
           {
             if (this.mEditor != null && this.mEditor.Visible)
             { 
+                // The editor is cleared as StopEditNote leaves it; the typed text is not kept.
+                mEditor.RaiseEditorEvents = false;
+                mEditor.EditedNote = null;
+                mEditor.Clear();
+                mEditor.ClearUndo();
                 mEditor.Visible = false;
                 EditComplite = false;
                 mHostsForm.EditedNote = null;

@@ -214,6 +214,31 @@ namespace ofSimpleNotes.Tests
         }
 
         [Fact]
+        public void PinBarCloseOrUnpin_WhileWrappedTextIsEdited_NextEditStarts() => Office.Run(ohaWord, o =>
+        {
+            NotesGroupControl nc = o.NotesControl();
+            NoteControl a = Add(nc, "Word and Excel"), b = Add(nc, "Control note", 80, 200);
+            void EditAndWrap(NoteControl n)
+            {
+                Office.Call(n, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, n.TextRectangle.X + 2, n.TextRectangle.Y + 2, 0));
+                Assert.Equal(n.Text, nc.mEditor.Text);
+                nc.mEditor.Text += " typed and typed on, so that it wraps onto another line";
+                nc.mEditor.SelectionStart = nc.mEditor.TextLength;
+            }
+            EditAndWrap(a);
+            nc.mHostsForm.ResizeBaseRectangles(); // the close box is placed when the bar paints
+            Rectangle close = Office.Field<Rectangle>(nc.mHostsForm, "CloseButtonRectangle");
+            Office.Call(nc.mHostsForm, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, close.X + close.Width / 2, close.Y + close.Height / 2, 0));
+            Assert.DoesNotContain(Stored(), x => x.Value == "Word and Excel");
+            EditAndWrap(b);
+            Assert.NotEmpty(Office.Answering(DialogResult.Yes, () => Office.Call(Office.Field<Control>(nc.mHostsForm, "WordButton"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0))));
+            Assert.NotNull(Stored("Control note"));
+            Office.Call(nc, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 80, 40, 0));
+            Assert.True(nc.mHostsForm.Visible);
+            Assert.Equal("", nc.mEditor.Text);
+        });
+
+        [Fact]
         public void BringToFrontAndSendToBack_ChangeStackAndSavedPosition() => Office.Run(ohaWord, o =>
         {
             NotesGroupControl nc = o.NotesControl();
