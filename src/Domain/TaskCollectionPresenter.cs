@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace ObroVik.AddIns.ofSimpleNotes.Domain
 {
@@ -68,7 +69,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Domain
 
         /// <summary>
         /// Moves task to just before insertBefore. Does nothing if either task is null or absent
-        /// from the list.
+        /// from the list, or if both are the same task.
         /// </summary>
         public void ChangeOrder(Task task, Task insertBefore)
         {
@@ -78,7 +79,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Domain
             if (!_hostReferencedTasks.Contains(task))
                 return;
 
-            if (insertBefore == null)
+            if (insertBefore == null || insertBefore == task)
                 return;
 
             if (!_hostReferencedTasks.Contains(insertBefore))
@@ -86,30 +87,35 @@ namespace ObroVik.AddIns.ofSimpleNotes.Domain
 
 
             // List change events are held off while the task is out of the list, so bound views
-            // never see the partial state. No reset event is raised on resume.
+            // never see the partial state; one reset event on resume shows them the new order.
             this.SuspendRaiseTaskListChanged();
-
-            _hostReferencedTasks.Remove(task);
-            // The index is taken after removal, because removing an earlier task shifts
-            // insertBefore down by one.
-            int insertBeforeIndex = _hostReferencedTasks.IndexOf(insertBefore);
-            _hostReferencedTasks.Insert(insertBeforeIndex, task);
-            NormalizeTasksOrdinalNumber();
-
-            this.ResumeRaiseTaskListChanged();
+            try
+            {
+                _hostReferencedTasks.Remove(task);
+                // The index is taken after removal, because removing an earlier task shifts
+                // insertBefore down by one.
+                int insertBeforeIndex = _hostReferencedTasks.IndexOf(insertBefore);
+                _hostReferencedTasks.Insert(insertBeforeIndex, task);
+                NormalizeTasksOrdinalNumber();
+            }
+            finally
+            {
+                this.ResumeRaiseTaskListChanged();
+            }
+            _hostReferencedTasks.ResetBindings();
 
         }
 
         /// <summary>
         /// Tasks must be removed before the destination index is looked up. If destinationTask is
-        /// among them, it is gone and nothing is re-inserted.
+        /// among them, nothing moves.
         /// </summary>
         public void ChangeOrder(IEnumerable<Task> tasks, Task destinationTask, bool insertBefore)
         {
             if (tasks == null)
                 return;
 
-            if (destinationTask == null)
+            if (destinationTask == null || tasks.Contains(destinationTask))
                 return;
 
             foreach (var task in tasks)

@@ -52,6 +52,8 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
       InitializeNoteTabContent();
       InitializeToDoTabContent();
+      // Only the default tab's content is shown until the tab changes.
+      RefreshTabVisibility();
 
       // Must run after InitializeComponent, because the buttons are placed from Bounds.Width,
       // which is 289 at this point.
@@ -158,7 +160,9 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
       // Built with the same tab state as in OnPaint, so the hit areas match the tabs as drawn.
       Rectangle displayRectangle = new Rectangle(0, 0, Bounds.Width, Bounds.Height);
-      MainControlPainter painter = new MainControlPainter(CreateGraphics(), displayRectangle, ActiveTabType == MainControlTabType.Note, ActiveTabType == MainControlTabType.ToDo);
+      MainControlPainter painter;
+      using (Graphics graphics = CreateGraphics())
+        painter = new MainControlPainter(graphics, displayRectangle, ActiveTabType == MainControlTabType.Note, ActiveTabType == MainControlTabType.ToDo);
 
       // A click outside both tabs leaves the active tab unchanged.
       if (painter.FirstTabArea.Contains(e.Location) || painter.SecondTabArea.Contains(e.Location))

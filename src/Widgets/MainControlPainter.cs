@@ -561,12 +561,11 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
                                                         int leftSkinSquareWidth,
                                                         int rightSkinSquareWidth)
         {
-            // The row height is always taken from PanelTopSizingRow, whichever row slice is passed
-            // in.
+            // The row height is taken from the row slice that is passed in.
             var panelHorizontalBorderSize =
                 new Size((DrawingArea.Width - (2*SimpleNotes.MainControlSettings.PanelHorizontalOffset) -
                           leftSkinSquareWidth - rightSkinSquareWidth),
-                         SimpleNotes.Skin.TabControl.PanelTopSizingRow.Height);
+                         sizingRowRect.Height);
 
             var panelHorizontalBorderRect =
                 new Rectangle(

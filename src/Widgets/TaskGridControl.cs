@@ -30,6 +30,10 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
         /// </summary>
         private Rectangle _mouseButtonDownBoxWithoutDragAndDrop = Rectangle.Empty;
         private Dictionary<int, int> _precalculatedRowHeightMap = new Dictionary<int, int>();
+        /// <summary>
+        /// The text cells' fonts, one per style, made once and kept for every repaint.
+        /// </summary>
+        private Dictionary<FontStyle, Font> _textCellFonts = new Dictionary<FontStyle, Font>();
 
         public TaskGridControl() {
             InitializeComponent();
@@ -454,7 +458,12 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
                         e.Appearance.ForeColor = SimpleNotes.TaskGridControlSettings.CompletedTaskTextColor;
                     }
                 }
-                e.Appearance.Font = new Font(e.Appearance.Font, fontStyle);
+                Font font;
+                if(_textCellFonts.TryGetValue(fontStyle, out font) == false) {
+                    font = new Font(e.Appearance.Font, fontStyle);
+                    _textCellFonts.Add(fontStyle, font);
+                }
+                e.Appearance.Font = font;
                 return;
             }
 
@@ -741,6 +750,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
                         int focusedTaskHandle = _gView.FocusedRowHandle;
                         _gView.ClearSelection();
                         _gView.SelectRow(focusedTaskHandle);
+                        e.Handled = true;
                         return;
                     }
                 }else if(e.KeyCode == Keys.Delete) {
@@ -831,11 +841,11 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
         }
 
         private void MouseMoveEventHandler(object sender, MouseEventArgs e) {
-            // An empty box means no left press on a data row is pending. Inside the box the move
-            // counts as part of a click.
+            // An empty box means no left press on a data row is pending. Inside the box, or with the
+            // left button no longer held, the move counts as part of a click.
             bool dragAndDropNotInitialized = _mouseButtonDownBoxWithoutDragAndDrop.IsEmpty;
             bool insideSquareWithoutDragAndDrop = _mouseButtonDownBoxWithoutDragAndDrop.Contains(e.Location);
-            if(dragAndDropNotInitialized || insideSquareWithoutDragAndDrop) {
+            if(dragAndDropNotInitialized || insideSquareWithoutDragAndDrop || e.Button != MouseButtons.Left) {
                 return;
             }
 

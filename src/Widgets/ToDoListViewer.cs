@@ -116,7 +116,9 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         {
             // This uses the same painter geometry as OnPaint, so the clickable area matches the
             // drawn button.
-            ToDoListViewerPainter painter = new ToDoListViewerPainter(CreateGraphics(), DisplayRectangle, _taskGridControl.Bottom);
+            ToDoListViewerPainter painter;
+            using (Graphics graphics = CreateGraphics())
+                painter = new ToDoListViewerPainter(graphics, DisplayRectangle, _taskGridControl.Bottom);
             if (painter.AddButtonRectangle.Contains(e.Location))
             {
                 Cursor = Cursors.WaitCursor;

@@ -26,6 +26,7 @@ namespace ofSimpleNotes.Tests
                         Assert.True(o.PaneShown(), h + " pane");
                         MainControl main = o.Main();
                         Assert.Equal(MainControlTabType.Note, main.ActiveTabType);
+                        Assert.False(main.ToDoListViewer.Visible, h + " To Do list under the Notes tab");
                         Assert.NotNull(main.NotesControl);
                         Assert.NotNull(main.ToDoListViewer.Presenter);
                         Assert.NotEmpty(o.Buttons());

@@ -89,9 +89,15 @@ namespace ofSimpleNotes.Tests
             Assert.Equal(new[] { 0, 1, 2 }, order().Select(t => t.OrdinalNumber));
             p.AddHostReferencedTask(a);
             Assert.Equal(3, p.Count);
+            bool reset = false;
+            p._hostReferencedTasks.ListChanged += (s, e) => reset |= e.ListChangedType == System.ComponentModel.ListChangedType.Reset;
             p.ChangeOrder(a, c);
             Assert.Equal(new[] { b, a, c }, order());
             Assert.Equal(new[] { 1, 2, 3 }, order().Select(t => t.OrdinalNumber));
+            Assert.True(reset);
+            p.ChangeOrder(a, a);
+            p.ChangeOrder(new[] { c, a }, a, false);
+            Assert.Equal(new[] { b, a, c }, order());
             p.ChangeOrder(new[] { c, b }, a, false);
             Assert.Equal(new[] { a, c, b }, order());
             Task d = new Task(0, "d"), e = new Task(0, "e");
