@@ -122,13 +122,16 @@ namespace ObroVik.AddIns.ofSimpleNotes
                                                    "   Please close Outlook and try to reinstall the add-in. \n\n" +
                                                    "   If this does not help, please contact us at: support@notes-vendor.example";
 
+        private static bool _sizeConstantsScaledToDpi;
+
         /// <summary>
-        /// Scales the sizes in place, so each call multiplies them again. Call it once, or they
-        /// keep growing on screens above 96 DPI. Example: 315 at 120 DPI gives 315 * 1.25, which is
-        /// about 394.
+        /// Scales the sizes in place. Only the first call scales them, so the panes created later
+        /// do not multiply them again. Example: 315 at 120 DPI gives 315 * 1.25, which is about 394.
         /// </summary>
         public static void InitialzieSizeConstantsAccordingWithDpi(Graphics graphics)
         {
+            if (_sizeConstantsScaledToDpi) return;
+            _sizeConstantsScaledToDpi = true;
             float multHX = graphics.DpiX / 96;
             float multHY = graphics.DpiY / 96;
             PaneMinimumWidth = Convert.ToInt32(PaneMinimumWidth * multHX);

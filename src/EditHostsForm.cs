@@ -90,6 +90,10 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 PowerPointButton.Dispose();
             }
+            if (!object.Equals(ButtonsToolTip, null))
+            {
+                ButtonsToolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -271,6 +275,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
             BackColor = System.Drawing.Color.FromArgb(253, 233, 138);
 
+            // One resume for each of the two suspends above.
+            ResumeLayout(false);
             ResumeLayout();
         }
 
@@ -357,6 +363,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 if (CloseButtonRectangle.Contains(new Point(e.X, e.Y)))
                 {
                     ParentGroup.RemoveNote(EditedNote);
+                    // The note is gone, so it is not brought to the front below.
+                    base.OnMouseDown(e);
+                    return;
                 }
                 else
                 {

@@ -42,7 +42,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             this.ADXDragOverMinimized += this.ExcelNotesPane_ADXDragOverMinimized;
             ResumeLayout(false);
 
-            Consts.InitialzieSizeConstantsAccordingWithDpi(this.CreateGraphics());
+            using (System.Drawing.Graphics graphics = this.CreateGraphics())
+                Consts.InitialzieSizeConstantsAccordingWithDpi(graphics);
             Size = new System.Drawing.Size(Consts.PaneMinimumWidth, Consts.PaneMinimumHeight);
         }
 
@@ -129,7 +130,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 _mainControl.ActiveTabType = SimpleNotes.RegistryHelper.ActiveTab;
                 _mainControl.CompletedTasksHidden = SimpleNotes.RegistryHelper.CompletedTasksHidden;
                 if ((Size.Width < Consts.PaneMinimumWidth) || (Size.Height < Consts.PaneMinimumHeight))
-                    Size = new System.Drawing.Size(Consts.PaneMinimumWidth, Consts.PaneMinimumHeight);
+                    Size = new System.Drawing.Size(Math.Max(Size.Width, Consts.PaneMinimumWidth), Math.Max(Size.Height, Consts.PaneMinimumHeight));
             }
             else
             {
@@ -168,7 +169,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         private void ExcelNotesPane_ADXLeave(Object sender, ADXLeaveEventArgs e)
         {
             // As in WordNotesPane: an edit is kept while the notes menu is open.
-            if (!NotesControl.MenuNotesShown)
+            if (NotesControl != null && !NotesControl.MenuNotesShown)
                 NotesControl.StopEditNote();
         }
 

@@ -560,6 +560,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
                                 //Add the new element
                                 xmlnode.AppendChild(xmlNote);
 
+                                // Items may still hold the note when another instance removed it
+                                // from the file, so its entry is dropped as above.
+                                RemoveNoteFromList(NoteToSave);
                                 Items.Add(NoteToSave);
                             }
                         }

@@ -632,7 +632,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                         break;
                     }
 
-                    x = x + WidthNoteControl.Right + 2;
+                    x = WidthNoteControl.Right + 2;
                   }
                   else
                     break;

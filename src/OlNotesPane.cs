@@ -25,9 +25,10 @@ namespace ObroVik.AddIns.ofSimpleNotes {
 	        this.Text = "Note&Do for Microsoft Office";
             if (_firstStart)
             {
-                // Size constants are scaled to the screen DPI before their first use below; the
-                // flag is per instance, so each new pane rescales them.
-                ObroVik.AddIns.ofSimpleNotes.Consts.InitialzieSizeConstantsAccordingWithDpi(this.CreateGraphics());
+                // Size constants are scaled to the screen DPI before their first use below; only
+                // the first pane's call scales them.
+                using (Graphics graphics = this.CreateGraphics())
+                    ObroVik.AddIns.ofSimpleNotes.Consts.InitialzieSizeConstantsAccordingWithDpi(graphics);
                 _firstStart = false;
             }
 
@@ -128,8 +129,8 @@ namespace ObroVik.AddIns.ofSimpleNotes {
         private void OlNotesPane_ADXLeave(object sender, ADXLeaveEventArgs e)
         {
             // Editing is not stopped while the notes menu is open, so leaving the pane to use the
-            // menu does not end the edit; this assumes the main control already exists.
-            if (!this.NotesControl.MenuNotesShown)
+            // menu does not end the edit; before the main control exists there is no edit to end.
+            if (this.NotesControl != null && !this.NotesControl.MenuNotesShown)
                 this.NotesControl.StopEditNote();
         }
 
@@ -251,7 +252,7 @@ namespace ObroVik.AddIns.ofSimpleNotes {
                 //Обеспечиваем правильный размер панели. Например, из-за наличия очень маленького размера панели
                 //ее элементы могли поменять размеры - следим за документацией на ExplorerLayout, Visible в Outlook
 			    if (this.Size.Width < Consts.PaneMinimumWidth || this.Size.Height < Consts.PaneMinimumHeight)
-			        this.Size = new Size(ObroVik.AddIns.ofSimpleNotes.Consts.PaneMinimumWidth, ObroVik.AddIns.ofSimpleNotes.Consts.PaneMinimumHeight);
+			        this.Size = new Size(Math.Max(this.Size.Width, ObroVik.AddIns.ofSimpleNotes.Consts.PaneMinimumWidth), Math.Max(this.Size.Height, ObroVik.AddIns.ofSimpleNotes.Consts.PaneMinimumHeight));
 		    } else {
 			    // When the stored setting says the pane is hidden, it is hidden at once and the
 			    // toolbar and ribbon buttons are shown unpressed.

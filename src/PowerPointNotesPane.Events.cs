@@ -11,7 +11,7 @@ namespace ObroVik.AddIns.ofSimpleNotes {
     }    
     private void PowerPointNotesPane_ADXLeave(object sender, ObroVik.PP.ADXLeaveEventArgs e) {
       // While the notes menu is open, focus leaving the pane must not end editing.
-      if (!NotesControl.MenuNotesShown) {
+      if (NotesControl != null && !NotesControl.MenuNotesShown) {
         NotesControl.StopEditNote();
       }
     }

@@ -102,9 +102,10 @@ namespace ObroVik.AddIns.ofSimpleNotes {
         _mainControl.CompletedTasksHidden = rh.CompletedTasksHidden;
 
         Size currentPaneSize = this.Size;
-        // Grows the pane back to the DPI-scaled minimum if either side has shrunk below it.
+        // Grows a side that has shrunk below the DPI-scaled minimum back to it; the other side keeps
+        // its size.
         if (currentPaneSize.Width < Consts.PaneMinimumWidth || Size.Height < Consts.PaneMinimumHeight) {
-          Size = new Size(Consts.PaneMinimumWidth, Consts.PaneMinimumHeight);
+          Size = new Size(Math.Max(currentPaneSize.Width, Consts.PaneMinimumWidth), Math.Max(currentPaneSize.Height, Consts.PaneMinimumHeight));
         }
       }
       else {

@@ -26,7 +26,8 @@ namespace ObroVik.AddIns.ofSimpleNotes {
 
       if (_firstStart == true) {
         // Must run before the Size assignment below, which reads the scaled constants.
-        Consts.InitialzieSizeConstantsAccordingWithDpi(CreateGraphics());
+        using (Graphics graphics = CreateGraphics())
+          Consts.InitialzieSizeConstantsAccordingWithDpi(graphics);
         _firstStart = false;
       }
 

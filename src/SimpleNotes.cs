@@ -242,8 +242,11 @@ namespace ObroVik.AddIns.ofSimpleNotes
 			{ return OutlookApplication.Application; }
 
 			// Falls back to a running Outlook instance. GetActiveObject throws a COMException when
-			// none is running, so this does not return null in that case.
-			return Marshal.GetActiveObject("Outlook.Application") as Outlook.Application;
+			// none is running (Mono, which has no COM, throws NotImplementedException); then there is
+			// no Outlook, and null is returned.
+			try { return Marshal.GetActiveObject("Outlook.Application") as Outlook.Application; }
+			catch (COMException) { return null; }
+			catch (NotImplementedException) { return null; }
 		}
 
 
@@ -268,8 +271,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
 			// because disposing it would close the caller's stream.
 			StreamReader reader = new StreamReader(stream, Encoding.Unicode);
 			string content = reader.ReadToEnd();
-			// Only the stream text is lowercased; str is compared exactly as given.
-			return (content.ToLower().Contains(str));
+			// Both the stream text and str are lowercased, so the search ignores case.
+			return (content.ToLower().Contains(str.ToLower()));
 		}
 
 		public static void SetCommandBarAndRibbonButtonsPressedState(bool pressed)

@@ -241,10 +241,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
             string html = string.Empty;
             if (fragment != string.Empty)
             {
-                // The UTF-8 bytes are decoded with the ANSI code page, so that each byte becomes
-                // one char. This keeps the string Length equal to the UTF-8 byte count that the
-                // offsets need.
-                html = Encoding.GetEncoding(0).GetString(Encoding.UTF8.GetBytes(fragment));
+                // The text is kept as it is: the clipboard writes HTML as UTF-8, so the offsets
+                // below count UTF-8 bytes.
+                html = fragment;
             }
             string sourceUrl = "http://www.notes-vendor.example/";
             const string Header = "Version:1.0\r\n" +
@@ -262,8 +261,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
                                                 "<HTML><HEAD></HEAD><BODY><!--StartFragment-->{0}<!--EndFragment--></BODY></HTML>", html);
             // The fragment starts right after its start marker.
             int startSelection = offset + htmlFragment.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length;
-            int endSelection = startSelection + html.Length;
-            return string.Format(Header + "{5}", offset, offset + htmlFragment.Length, startSelection, endSelection, sourceUrl, htmlFragment);
+            int endSelection = startSelection + Encoding.UTF8.GetByteCount(html);
+            return string.Format(Header + "{5}", offset, offset + Encoding.UTF8.GetByteCount(htmlFragment), startSelection, endSelection, sourceUrl, htmlFragment);
         }
 
     }

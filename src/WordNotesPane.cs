@@ -70,7 +70,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // which reads them.
             if (_firstStart)
             {
-                Consts.InitialzieSizeConstantsAccordingWithDpi(this.CreateGraphics());
+                using (System.Drawing.Graphics graphics = this.CreateGraphics())
+                    Consts.InitialzieSizeConstantsAccordingWithDpi(graphics);
                 this._firstStart = false;
             }
             Size = new System.Drawing.Size(Consts.PaneMinimumWidth, Consts.PaneMinimumHeight);
@@ -197,7 +198,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
                 // Restores the minimum size if the host shrank the pane in either dimension.
                 if ((Size.Width < Consts.PaneMinimumWidth) || (Size.Height < Consts.PaneMinimumHeight))
-                    Size = new System.Drawing.Size(Consts.PaneMinimumWidth, Consts.PaneMinimumHeight);
+                    Size = new System.Drawing.Size(Math.Max(Size.Width, Consts.PaneMinimumWidth), Math.Max(Size.Height, Consts.PaneMinimumHeight));
             }
             else
             {
@@ -249,7 +250,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {          
             // Editing is not stopped while the notes menu is open, so leaving the pane to use the
             // menu keeps the edit.
-            if(!this.NotesControl.MenuNotesShown)
+            if(this.NotesControl != null && !this.NotesControl.MenuNotesShown)
                 this.NotesControl.StopEditNote();
         }
 

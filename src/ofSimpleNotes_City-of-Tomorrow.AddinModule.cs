@@ -649,7 +649,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
 			// perform.
 			if (this.HostMajorVersion == 14)
 			{
-				ObroVik.AddIns.ofSimpleNotes.Domain.HostTaskModel.Manager.SaveHostReferencedTasks();
+				// As in the shutdown handler, the manager is null if Outlook quits before it exists.
+				if (ObroVik.AddIns.ofSimpleNotes.Domain.HostTaskModel.Manager != null) ObroVik.AddIns.ofSimpleNotes.Domain.HostTaskModel.Manager.SaveHostReferencedTasks();
 				ResourcesManager.Dispose();
 				SimpleNotes.Skin.ReleaseResources();
 			}

@@ -79,7 +79,11 @@ namespace ofSimpleNotes.Tests
             DataObject files = new DataObject();
             files.SetData(DataFormats.FileDrop, new[] { "/tmp/a.txt", "/tmp/b.txt" });
             Drop(nc, files);
+            DataObject outlookItem = new DataObject(DataFormats.StringFormat, "no Outlook running");
+            outlookItem.SetData("Object Descriptor", new MemoryStream(Encoding.Unicode.GetBytes("Microsoft Outlook item")));
+            Drop(nc, outlookItem);
             Assert.NotNull(Stored("dropped"));
+            Assert.NotNull(Stored("no Outlook running"));
             Assert.NotNull(Stored("/tmp/a.txt" + Environment.NewLine + "/tmp/b.txt"));
         });
 

@@ -193,6 +193,10 @@ namespace ofSimpleNotes.Tests
             Assert.EndsWith("<!--StartFragment-->", html.Substring(0, at("StartFragment")));
             Assert.StartsWith("<!--EndFragment-->", html.Substring(at("EndFragment")));
             Assert.Equal(at("StartFragment"), at("StartSelection"));
+            html = Utils.ConvertToHtmlFragment("Grüße €");
+            byte[] bytes = Encoding.UTF8.GetBytes(html);
+            Assert.Equal(bytes.Length, at("EndHTML"));
+            Assert.Equal("Grüße €", Encoding.UTF8.GetString(bytes, at("StartFragment"), at("EndFragment") - at("StartFragment")));
         }
     }
 }
