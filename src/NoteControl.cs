@@ -349,7 +349,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             Bitmap bmp = GetControlBitmap();
             if (bmp != null)
             {
-                _controlDraggedCursor = WinAPIMiteniaStyle.CreateCursor(bmp, OffsetX, OffsetY);
+                _controlDraggedCursor = WinAPI.CreateCursor(bmp, OffsetX, OffsetY);
                 bmp.Dispose();
                 bmp = null;
             }
@@ -906,7 +906,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 string[] items = LinkText.Split(new char[] { '?' });
                 if (items.Length > 0)
                 {
-                    WinAPIMiteniaStyle.OpenFolderAndSelectFiles(Path.GetDirectoryName(items[0]), items);
+                    WinAPI.OpenFolderAndSelectFiles(Path.GetDirectoryName(items[0]), items);
                 }
             }
             else if (Link == LinkType.OutlookItem)

@@ -405,12 +405,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 // be skipped on refresh; the note ID travels in the other parameter.
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
                                                 sender.Handle, new IntPtr(NoteToSave.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
                 }
             }
@@ -425,7 +425,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // Always notifies, with no sender to skip.
             SaveOneNote(NoteToSave);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REFRESHONENOTE),
+            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
         }
 
@@ -611,12 +611,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
                                                 sender.Handle, new IntPtr(NoteToRemove.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
                                                IntPtr.Zero, new IntPtr(NoteToRemove.ID));
                 }
             }
@@ -630,7 +630,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
             RemoveOneNote(NoteToRemove);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPIMiteniaStyle.REMOVEONENOTE),
+            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
                                               IntPtr.Zero, new IntPtr(NoteToRemove.ID));
         }
 

@@ -651,7 +651,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         // Notes were saved without notifying the other applications. The single broadcast here
         // pushes the new layout to them.
         AddinModule.CurrentInstance.RefreshAllNotes(true, this);
-        WinAPIMiteniaStyle.RefreshAllNotesExcelWindows();
+        WinAPI.RefreshAllNotesExcelWindows();
       }
     }
 
@@ -1355,7 +1355,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         this.Invalidate();
         this.ResumeLayout();
         AddinModule.CurrentInstance.RefreshAllNotes(true, this);
-        WinAPIMiteniaStyle.RefreshAllNotesExcelWindows();
+        WinAPI.RefreshAllNotesExcelWindows();
       }
 
     }

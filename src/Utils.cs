@@ -224,7 +224,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             aboutWindow.btnSupport.ItemClick += delegate(object sender, ItemClickEventArgs args)
             {
                 aboutWindow.Close();
-                WinAPIMiteniaStyle.ShellOpen(info.SupportMailAddress);
+                WinAPI.ShellOpen(info.SupportMailAddress);
             };
             aboutWindow.CenterPanel.BackgroundImage = Resources.AbountBackgroundImage;
             result = aboutWindow.ShowDialog();

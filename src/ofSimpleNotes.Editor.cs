@@ -251,7 +251,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 SelectionIndent = 10;
                 SelectionHangingIndent = 0;
                 SelectionCharOffset = 0;
-            	WinAPIMiteniaStyle.SetLineSpacing(this);
+            	WinAPI.SetLineSpacing(this);
                 SelectionStart = pos;
                 SelectionLength = length;
             }

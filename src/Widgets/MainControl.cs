@@ -293,7 +293,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       Cursor = Cursors.WaitCursor;
       // The string from GenerateSupportMail is passed to the shell, which opens it with the
       // default handler.
-      WinAPIMiteniaStyle.ShellOpen(Utils.GenerateSupportMail());
+      WinAPI.ShellOpen(Utils.GenerateSupportMail());
       Cursor = Cursors.Default;
     }
 

@@ -12,7 +12,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
     /// Win32 helpers and the add-in's own window messages. Off Windows the calls that need the
     /// Windows API fall back to what WinForms offers or do nothing.
     /// </summary>
-    internal static class WinAPIMiteniaStyle
+    internal static class WinAPI
     {
         // WM_USER (0x0400) based ids sent through AddinModule.SendMessage.
         internal const int REFRESHONENOTE = 0x0400 + 0x101;
