@@ -770,7 +770,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
         internal static object GetAddinObject(string app)
         {
-            object xlApp = null;
+            object hostApp = null;
             object comAddIns = null;
             object comAddIn = null;
             
@@ -778,11 +778,11 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 // Throws a COMException if the application is not running; the finally still
                 // releases what was obtained, and the exception reaches the caller.
-                xlApp = Marshal.GetActiveObject(app);
-                if (xlApp != null)
+                hostApp = Marshal.GetActiveObject(app);
+                if (hostApp != null)
                 {
-                    comAddIns = xlApp.GetType().InvokeMember("COMAddIns",
-                    BindingFlags.GetProperty, null, xlApp, new object[] { });
+                    comAddIns = hostApp.GetType().InvokeMember("COMAddIns",
+                    BindingFlags.GetProperty, null, hostApp, new object[] { });
 
                     if (comAddIns != null)
                     {
@@ -813,7 +813,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 if (comAddIn != null) Marshal.ReleaseComObject(comAddIn);
                 if (comAddIns != null) Marshal.ReleaseComObject(comAddIns);
-                if (xlApp != null) Marshal.ReleaseComObject(xlApp);
+                if (hostApp != null) Marshal.ReleaseComObject(hostApp);
 
                 
             }

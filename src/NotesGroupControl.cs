@@ -572,20 +572,19 @@ namespace ObroVik.AddIns.ofSimpleNotes
                   SortedNotesList.Add(HeightNoteControl);
                   Notes.Save(Notes.NoteFromNoteControl(HeightNoteControl), this, false);
 
-                  // Despite its name, RightFindY is an x coordinate. Notes of no greater height
-                  // are placed to the right of the stacked note, up to the right edge of the
-                  // current note's column.
+                  // Notes of no greater height are placed to the right of the stacked note, up to
+                  // the right edge of the current note's column.
                   int RightFindX = ntcontrol.Right;
-                  int RightFindY = HeightNoteControl.Right + 2;
-                  while (RightFindX - RightFindY > Consts.NoteMinimumSize.Width)
+                  int NextRightX = HeightNoteControl.Right + 2;
+                  while (RightFindX - NextRightX > Consts.NoteMinimumSize.Width)
                   {
-                    NoteControl RightHeightNoteControl = FindNoteByHeightAndWidth(NotesList, SortedNotesList, HeightNoteControl.Height, RightFindX - RightFindY);                    
+                    NoteControl RightHeightNoteControl = FindNoteByHeightAndWidth(NotesList, SortedNotesList, HeightNoteControl.Height, RightFindX - NextRightX);                    
                     if (RightHeightNoteControl != null)
                     {
-                      RightHeightNoteControl.Location = new Point(RightFindY, FindY);
+                      RightHeightNoteControl.Location = new Point(NextRightX, FindY);
                       SortedNotesList.Add(RightHeightNoteControl);
                       Notes.Save(Notes.NoteFromNoteControl(RightHeightNoteControl), this, false);
-                      RightFindY = RightHeightNoteControl.Right + 2;
+                      NextRightX = RightHeightNoteControl.Right + 2;
                     }
                     else
                       break;
@@ -1114,18 +1113,18 @@ namespace ObroVik.AddIns.ofSimpleNotes
       if (!IsNotesExists())
       {        
         e.Graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
-        SolidBrush redBrush = new SolidBrush(Color.FromArgb(160, 160, 160));
+        SolidBrush hintBrush = new SolidBrush(Color.FromArgb(160, 160, 160));
         StringFormat sf = new StringFormat();
         sf.LineAlignment = StringAlignment.Center;
         sf.Alignment = StringAlignment.Center;
         Font f = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
         e.Graphics.DrawString("Double click or drag data here to add a new note", f,
-            redBrush, this.DisplayRectangle, sf);
+            hintBrush, this.DisplayRectangle, sf);
        
-        if (redBrush != null)
+        if (hintBrush != null)
         {
-          redBrush.Dispose();
-          redBrush = null;
+          hintBrush.Dispose();
+          hintBrush = null;
         }
         sf.Dispose();
         

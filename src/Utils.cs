@@ -69,28 +69,28 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 xlv = new ExcelVersion();
 
             string std = xlv.ToString();
-            string jnk = string.Empty;
+            string versionName = string.Empty;
             int uscore = std.IndexOf("_");
             if (uscore >= 0)
-                jnk = std.Substring(uscore + 1);
+                versionName = std.Substring(uscore + 1);
 
             if (!object.Equals(AddinModule.CurrentInstance.OutlookApp, null))
             {
-                jnk = jnk.Replace("EXCEL", "OUTLOOK");
+                versionName = versionName.Replace("EXCEL", "OUTLOOK");
             }
             else if (!object.Equals(AddinModule.CurrentInstance.ExcelApp, null))
             {
             }
             else if (!object.Equals(AddinModule.CurrentInstance.WordApp, null))
             {
-                jnk = jnk.Replace("EXCEL", "WORD");
+                versionName = versionName.Replace("EXCEL", "WORD");
             }
             else if (!object.Equals(AddinModule.CurrentInstance.PowerPointApp, null))
             {
-                jnk = jnk.Replace("EXCEL", "POWERPOINT");
+                versionName = versionName.Replace("EXCEL", "POWERPOINT");
             }
 
-            return jnk;
+            return versionName;
         }
 
         internal static string ProductName

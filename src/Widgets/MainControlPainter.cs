@@ -18,7 +18,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         /// at that moment. Later changes to MainControlSettings colours are not picked up. They are
         /// shared by every painter and are never disposed here.
         /// </summary>
-        public static readonly Brush ActiveTabBackgroundColor =
+        public static readonly Brush ActiveTabBackgroundBrush =
             new SolidBrush(SimpleNotes.MainControlSettings.ActiveTabBackgroundColor);
 
         public static readonly Brush InactiveTabBrush =
@@ -133,23 +133,23 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
 
             // Depends on FirstTabArea being already set. The Y calculation is the same as for the
             // first tab, so both tabs share a top line only when their caption heights match.
-            var firstTabLocation =
+            var secondTabLocation =
                 new Point((FirstTabArea.Right + SimpleNotes.MainControlSettings.HorizontalOffsetBetweenTabs),
                           PanelRectangle.Location.Y - SecondTabCaptionSize.Height -
                           2*SimpleNotes.MainControlSettings.VerticalOffsetBetweenTabCaptionAndTabBorder);
 
-            var firstTabSize =
+            var secondTabSize =
                 new Size((SimpleNotes.Skin.TabControl.InactiveTabTopLeftSquare.Width +
                           SecondTabCaptionSize.Width +
                           SimpleNotes.Skin.TabControl.InactiveTabTopRightSquare.Width),
-                         (PanelRectangle.Location.Y - firstTabLocation.Y));
+                         (PanelRectangle.Location.Y - secondTabLocation.Y));
 
             // As with the first tab, an active second tab extends ActiveTabAdditionHeight pixels
             // down over the panel's top edge.
             if (SecondTabIsActive)
-                firstTabSize.Height += SimpleNotes.MainControlSettings.ActiveTabAdditionHeight;
+                secondTabSize.Height += SimpleNotes.MainControlSettings.ActiveTabAdditionHeight;
 
-            SecondTabArea = new Rectangle(firstTabLocation, firstTabSize);
+            SecondTabArea = new Rectangle(secondTabLocation, secondTabSize);
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         public void DrawBackgroundAndPanel()
         {
             DrawBackgroundTopGradientStrip();
-            DrawBackgroundBottomGradientString();
+            DrawBackgroundBottomGradientStrip();
 
             DrawPanelTopLeftSquare();
             DrawPanelTopSizingRow();
@@ -234,7 +234,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         /// <summary>
         /// Anchors the strip so that its bottom edge meets DrawingArea.Bottom.
         /// </summary>
-        private void DrawBackgroundBottomGradientString()
+        private void DrawBackgroundBottomGradientStrip()
         {
             Point topLeftPoint =
                 new Point(DrawingArea.Location.X,
@@ -280,7 +280,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
                                                           FirstTabCaptionSize.Width,
                                                           FirstTabCaptionSize.Height +
                                                           SimpleNotes.MainControlSettings.ActiveTabAdditionHeight),
-                                                      ActiveTabBackgroundColor);
+                                                      ActiveTabBackgroundBrush);
 
                 // The caption is centred on the tab's height without the overlap, so the text
                 // stays in the part above the panel rather than moving down by half the extra
@@ -493,10 +493,10 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
         /// </summary>
         private void DrawPanelBottomSizingRow()
         {
-            var locationForErectionPanelBottomSizingRow =
+            var panelBottomSizingRowLocation =
                 new Point(DrawingArea.Location.X, DrawingArea.Bottom);
 
-            locationForErectionPanelBottomSizingRow.Offset(
+            panelBottomSizingRowLocation.Offset(
                 (SimpleNotes.MainControlSettings.PanelHorizontalOffset +
                  SimpleNotes.Skin.TabControl.PanelBottomLeftSquare.Width),
                 (-SimpleNotes.Skin.TabControl.PanelBottomSizingRow.Height -
@@ -506,7 +506,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
             // as the corners get wider.
             DrawPanelHorizontalBorderSizingRow(
                 SimpleNotes.Skin.TabControl.PanelBottomSizingRow,
-                locationForErectionPanelBottomSizingRow,
+                panelBottomSizingRowLocation,
                 SimpleNotes.Skin.TabControl.PanelBottomLeftSquare.Width,
                 SimpleNotes.Skin.TabControl.PanelBottomRightSquare.Width);
         }
@@ -675,7 +675,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
                                                           SecondTabCaptionSize.Width,
                                                           SecondTabCaptionSize.Height +
                                                           SimpleNotes.MainControlSettings.ActiveTabAdditionHeight),
-                                                      ActiveTabBackgroundColor);
+                                                      ActiveTabBackgroundBrush);
 
                 // As with the first tab, the caption is centred on the part of the tab above the
                 // panel, leaving out the overlap height.

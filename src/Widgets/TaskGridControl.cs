@@ -547,14 +547,13 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
 
         private void GirdControlDragDropEventHandler(object sender, DragEventArgs e) {
             bool dropEffectEqualsNone = e.Effect == DragDropEffects.None;
-            // True when the drag half or the drop half of the session is missing (the name says
-            // the opposite); in that case, or when the effect is None, nothing is dropped and the
-            // session is closed.
-            bool initializedDragAndDropInfo = !(
+            // True when the drag half or the drop half of the session is missing; in that case, or
+            // when the effect is None, nothing is dropped and the session is closed.
+            bool dragOrDropInfoMissing = !(
                 _dragDropInfo.IsInitializedDragInfo & 
                 _dragDropInfo.IsInitializedDropInfo
                 );
-            if(dropEffectEqualsNone || initializedDragAndDropInfo) {
+            if(dropEffectEqualsNone || dragOrDropInfoMissing) {
                 CloseDragDropSession();
                 return;
             }
@@ -689,15 +688,15 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
             
             // KeyState bit 1 is the left mouse button. A destination and drop mode are only set
             // while it is held, so the effect stays None otherwise.
-            bool ctrlFlagAcknowledged = ((e.KeyState & 1) == 1);
-            if(ctrlFlagAcknowledged) {
+            bool leftButtonPressed = ((e.KeyState & 1) == 1);
+            if(leftButtonPressed) {
                 _dragDropInfo.DropDestinationTask = GetTask(hInfo.RowHandle);
                 SetDropDestinationModeAndVisualizationInfo(pt, hInfo);
                 if(draggedFromInside) {
                     // KeyState bit 8 is the Ctrl key. An internal drag copies with it and moves
                     // without it; an external drag always copies.
-                    bool altFlagAcknowledged = ((e.KeyState & 8) == 8);
-                    if(altFlagAcknowledged) {
+                    bool ctrlKeyPressed = ((e.KeyState & 8) == 8);
+                    if(ctrlKeyPressed) {
                         e.Effect = DragDropEffects.Copy;
                     }else {
                         e.Effect = DragDropEffects.Move;
@@ -850,21 +849,21 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
             }
 
             OpenDragDropSession(SelectedTasks, "OBDELIXTaskGridControl_DragDropSessionId");
-            StringBuilder test = new StringBuilder();
+            StringBuilder draggedText = new StringBuilder();
             if(_dragDropInfo.IsInitializedDragInfo) {
                 foreach(Task task in _dragDropInfo.DraggedTasks) {
-                    test.AppendFormat("{0}{1}", task.Text, Environment.NewLine);
+                    draggedText.AppendFormat("{0}{1}", task.Text, Environment.NewLine);
                 }
-                if(test.Length > 0) {
+                if(draggedText.Length > 0) {
                     // Drops the trailing newline. Two tasks "a" and "b" give "a\r\nb", not
                     // "a\r\nb\r\n".
-                    test.Remove(test.Length - Environment.NewLine.Length, Environment.NewLine.Length);
+                    draggedText.Remove(draggedText.Length - Environment.NewLine.Length, Environment.NewLine.Length);
                 }
             }
 
             // DoDragDrop does not return until the drop ends, so the session is closed only after
             // the drop handlers have run.
-            _gCtrl.DoDragDrop(test.ToString(), DragDropEffects.Copy | DragDropEffects.Move);
+            _gCtrl.DoDragDrop(draggedText.ToString(), DragDropEffects.Copy | DragDropEffects.Move);
             CloseDragDropSession();
         }
 
