@@ -15,7 +15,7 @@ using static ObroVik.MSO.ADXOfficeHostApp;
 
 namespace ofSimpleNotes.Tests
 {
-    // The Notes tab's jobs, driven through the pane a started host shows.
+    // What the Notes tab does, driven through the pane a started host shows.
     public class NotesTests
     {
         static List<XElement> Stored() { return XDocument.Load(Path.Combine(Office.Dir, "notes.xml")).Root.Elements("note").ToList(); }

@@ -19,7 +19,7 @@ using OL = ObroVik.OL.ADXOlExplorerLayout;
 
 namespace ofSimpleNotes.Tests
 {
-    // The rules, branches and error paths the jobs rest on.
+    // The rules, branches and error paths the features rest on.
     public class RulesTests
     {
         static string NotesFile { get { return Path.Combine(Office.Dir, "notes.xml"); } }

@@ -14,7 +14,7 @@ using static ObroVik.MSO.ADXOfficeHostApp;
 
 namespace ofSimpleNotes.Tests
 {
-    // The To Do tab's jobs, driven through the grid's keys, menu and drag and drop as the pane shows them.
+    // What the To Do tab does, driven through the grid's keys, menu and drag and drop as the pane shows them.
     public class ToDoTests
     {
         sealed class List
