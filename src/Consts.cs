@@ -39,10 +39,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         public const string OfficeSkinSilverName = "Ixnenex_Gray1";
 
         public const int NotesZeroIndex = 0;
-        /// <summary>
-        /// Equal to int.MaxValue.
-        /// </summary>
-        public const int MaxNoteID = 2147483647;
+        public const int MaxNoteID = int.MaxValue;
 
         public const int StandardScrollBarWidth = 17;
 

@@ -329,7 +329,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // vertically; +1 nudges it down a pixel. Example at 96 DPI, height 24: Y = (24 - 16) /
             // 2 + 1 = 5.
             CloseButtonRectangle = new Rectangle(this.DisplayRectangle.Width - GetSizeFromDpiInt(18),
-                                                 Convert.ToInt32((this.DisplayRectangle.Height - GetSizeFromDpiInt(16)) / 2) + 1,
+                                                 (this.DisplayRectangle.Height - GetSizeFromDpiInt(16)) / 2 + 1,
                                                  GetSizeFromDpiInt(16),
                                                  GetSizeFromDpiInt(16));
         }
@@ -344,8 +344,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
             // Centres the skin glyph, scaled to DPI, inside the close box. The source rectangle
             // stays in unscaled bitmap pixels.
-            Rectangle closePartRectangle = new Rectangle(CloseButtonRectangle.X + Convert.ToInt32((CloseButtonRectangle.Width - GetSizeFromDpiInt(closeButtonPress.Width)) / 2),
-                                                         CloseButtonRectangle.Y + Convert.ToInt32((CloseButtonRectangle.Height - GetSizeFromDpiInt(closeButtonPress.Height)) / 2),
+            Rectangle closePartRectangle = new Rectangle(CloseButtonRectangle.X + (CloseButtonRectangle.Width - GetSizeFromDpiInt(closeButtonPress.Width)) / 2,
+                                                         CloseButtonRectangle.Y + (CloseButtonRectangle.Height - GetSizeFromDpiInt(closeButtonPress.Height)) / 2,
                                                          GetSizeFromDpiInt(closeButtonPress.Width),
                                                          GetSizeFromDpiInt(closeButtonPress.Height));
 

@@ -56,7 +56,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
         #region Properties
 
-        internal OfficeApplications applications = 0;
+        internal OfficeApplications applications = OfficeApplications.None;
 
         internal OfficeApplications Applications
         {
@@ -66,7 +66,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 if (applications != value)
                 {
                     bool Allow = true;
-                    if (value == 0)
+                    if (value == OfficeApplications.None)
                     {
                         if (MessageBox.Show("Are you sure you want to delete this note?", "Note and Do for Microsoft Office", 
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
@@ -190,7 +190,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         private bool _textRectangleClicked = false;
         private Point _textRectangleClickedLocation;
 
-        internal Rectangle PreviousPreviewRect = new Rectangle(0, 0, 0, 0);
+        internal Rectangle PreviousPreviewRect = Rectangle.Empty;
 
         #endregion //Properties
 
@@ -300,7 +300,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             string[] tw = CurrString.Split(new char[] { ' ' });
             // Words are measured in runs of (word count / 8) + 1, so 20 words are measured in
             // groups of 3; longer texts thus need a wider minimum than their longest single word.
-            int it = Convert.ToInt32(tw.Length / 8) + 1;
+            int it = tw.Length / 8 + 1;
             string curstr = string.Empty;
             for (int i = 0; i < tw.Length; i++)
             {
@@ -329,7 +329,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             Graphics ss;
             ss = CreateGraphics();
             // Scales a size given at 96 DPI to the screen DPI: 20 at 120 DPI becomes 25.
-            float ResSize = BaseSize * (ss.DpiX / (float)96);
+            float ResSize = BaseSize * (ss.DpiX / 96f);
             ss.Dispose();
             ss = null;
             return Convert.ToInt32(ResSize);
@@ -526,8 +526,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         internal void SetAutoSize(bool MustDo)
         {
             
-            Size sz = GetAutoSizeForText(Text);
-            Size = sz;
+            Size = GetAutoSizeForText(Text);
             Invalidate();
             
         }
@@ -602,8 +601,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 _isCloseButtonClicked = false;
                 clickOffsetX = e.X;
                 clickOffsetY = e.Y;
-                Rectangle val = SizeRectangle;
-                if (val.Contains(new Point(e.X, e.Y)))
+                if (SizeRectangle.Contains(new Point(e.X, e.Y)))
                 {
                     _firstSizeWidth = Width;
                     _firstSizeHeight = Height;
@@ -611,8 +609,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 }
                 else
                 {
-                    Rectangle val2 = CloseButtonRectangle;
-                    if (val2.Contains(new Point(e.X, e.Y)))
+                    if (CloseButtonRectangle.Contains(new Point(e.X, e.Y)))
                     {
                         _isCloseButtonClicked = true;
                     }
@@ -690,22 +687,19 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            Rectangle val = CloseButtonRectangle;
-            if (val.Contains(new Point(e.X, e.Y)) && !_isSizing)
+            if (CloseButtonRectangle.Contains(new Point(e.X, e.Y)) && !_isSizing)
             {
                 Cursor = Cursors.Hand;
             }
             else
             {
-                Rectangle val2 = PrintTextRectangle;
-                if (val2.Contains(new Point(e.X, e.Y)) && Link != LinkType.None && !_isSizing && !_isDragging)
+                if (PrintTextRectangle.Contains(new Point(e.X, e.Y)) && Link != LinkType.None && !_isSizing && !_isDragging)
                 {
                     this.Cursor = Cursors.Hand;
                 }
                 else
                 {
-                    val = PrintTextRectangle;
-                    if (val.Contains(new Point(e.X, e.Y)) && !_isSizing && !_isDragging)
+                    if (PrintTextRectangle.Contains(new Point(e.X, e.Y)) && !_isSizing && !_isDragging)
                     {
                         Cursor = Cursors.IBeam;
                     }
@@ -740,7 +734,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 {
                     DrawReversibleRectangle(PreviousPreviewRect);
                 }
-                PreviousPreviewRect = new Rectangle(0, 0, 0, 0);
+                PreviousPreviewRect = Rectangle.Empty;
                 // The final size uses the unclamped mouse travel; MinimumSize set in
                 // InitializeComponent still limits it.
                 Size = new Size((_firstSizeWidth + e.X - clickOffsetX), (_firstSizeHeight + e.Y - clickOffsetY));
@@ -816,11 +810,11 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 sp = ResourcesManager.GetSkinPart(SkinParts.SizeButton);
                 // The size grip is centred horizontally in SizeRectangle and set 3 pixels (at 96
                 // DPI) below its top.
-                Rectangle dRect = new Rectangle(SizeRectangle.X + Convert.ToInt32((SizeRectangle.Width - GetSizeFromDpiInt(sp.Width)) / 2), SizeRectangle.Y + this.GetSizeFromDpiInt(3), this.GetSizeFromDpiInt(sp.Width), this.GetSizeFromDpiInt(sp.Height));
+                Rectangle dRect = new Rectangle(SizeRectangle.X + (SizeRectangle.Width - GetSizeFromDpiInt(sp.Width)) / 2, SizeRectangle.Y + this.GetSizeFromDpiInt(3), this.GetSizeFromDpiInt(sp.Width), this.GetSizeFromDpiInt(sp.Height));
                 e.Graphics.DrawImage(ResourcesManager.GetSkinBmp(Skin), dRect, sp, GraphicsUnit.Pixel);
 
                 sp = ResourcesManager.GetSkinPart(SkinParts.CloseButton);
-                dRect = new Rectangle(CloseButtonRectangle.X + Convert.ToInt32((CloseButtonRectangle.Width - GetSizeFromDpiInt(sp.Width)) / 2), CloseButtonRectangle.Y + Convert.ToInt32((CloseButtonRectangle.Height - GetSizeFromDpiInt(sp.Height)) / 2), this.GetSizeFromDpiInt(sp.Width), this.GetSizeFromDpiInt(sp.Height));
+                dRect = new Rectangle(CloseButtonRectangle.X + (CloseButtonRectangle.Width - GetSizeFromDpiInt(sp.Width)) / 2, CloseButtonRectangle.Y + (CloseButtonRectangle.Height - GetSizeFromDpiInt(sp.Height)) / 2, this.GetSizeFromDpiInt(sp.Width), this.GetSizeFromDpiInt(sp.Height));
                 // The close button comes from ButtonsBmp, not from the skin bitmap, so it looks
                 // the same in every skin.
                 e.Graphics.DrawImage(ResourcesManager.ButtonsBmp, dRect, sp, GraphicsUnit.Pixel);
@@ -1030,7 +1024,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // pixels (at 96 DPI) from the left.
             TextRectangle = new Rectangle(this.DisplayRectangle.X + this.GetSizeFromDpiInt(5), this.DisplayRectangle.Y + CloseButtonRectangle.Height, DisplayRectangle.Width - 10, DisplayRectangle.Height - CloseButtonRectangle.Height - SizeRectangle.Height);
             // The print area is a further 5 unscaled pixels inside TextRectangle.
-            PrintTextRectangle = new Rectangle(TextRectangle.X + 5, TextRectangle.Y, TextRectangle.Width - 5, TextRectangle.Height);
+            PrintTextRectangle = new Rectangle(TextRectangle.X + Consts.PrintTextRectangleIndent, TextRectangle.Y, TextRectangle.Width - Consts.PrintTextRectangleIndent, TextRectangle.Height);
         }
 
         #endregion //ResizeFunctions

@@ -405,12 +405,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
                 // be skipped on refresh; the note ID travels in the other parameter.
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(WinAPI.REFRESHONENOTE,
                                                 sender.Handle, new IntPtr(NoteToSave.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(WinAPI.REFRESHONENOTE,
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
                 }
             }
@@ -425,7 +425,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // Always notifies, with no sender to skip.
             SaveOneNote(NoteToSave);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REFRESHONENOTE),
+            AddinModule.CurrentInstance.SendMessage(WinAPI.REFRESHONENOTE,
                                                IntPtr.Zero, new IntPtr(NoteToSave.ID));
         }
 
@@ -611,12 +611,12 @@ namespace ObroVik.AddIns.ofSimpleNotes
             {
                 if (sender != null)
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(WinAPI.REMOVEONENOTE,
                                                 sender.Handle, new IntPtr(NoteToRemove.ID));
                 }
                 else
                 {
-                    AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
+                    AddinModule.CurrentInstance.SendMessage(WinAPI.REMOVEONENOTE,
                                                IntPtr.Zero, new IntPtr(NoteToRemove.ID));
                 }
             }
@@ -630,7 +630,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
             RemoveOneNote(NoteToRemove);
 
-            AddinModule.CurrentInstance.SendMessage(Convert.ToInt32(WinAPI.REMOVEONENOTE),
+            AddinModule.CurrentInstance.SendMessage(WinAPI.REMOVEONENOTE,
                                               IntPtr.Zero, new IntPtr(NoteToRemove.ID));
         }
 
@@ -710,8 +710,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             Graphics g = BaseCtrl.CreateGraphics();
             // Both axes use DpiX, so the height is scaled by the horizontal DPI. At 144 DPI,
             // 300x200 becomes 200x133.
-            float wU = (BaseSize.Width * ((float)(96f) / (float)(g.DpiX)));
-            float hU = (BaseSize.Height * ((float)(96f) / (float)(g.DpiX)));
+            float wU = (BaseSize.Width * (96f / g.DpiX));
+            float hU = (BaseSize.Height * (96f / g.DpiX));
             g.Dispose(); g = null;
             // Convert.ToInt32 rounds half to even, so 132.5 gives 132.
             return new Size(Convert.ToInt32(wU), Convert.ToInt32(hU));
@@ -740,10 +740,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
 			Point parentLocation = new Point(0,0);
 			if (Ctrl.ParentGroup != null)
 			{
-			    Rectangle pdr = Ctrl.ParentGroup.DisplayRectangle;
 				// The location is stored relative to the group's display rectangle, so a scrolled
 				// group stores the position as if unscrolled.
-				parentLocation = new Point(pdr.X, Ctrl.ParentGroup.DisplayRectangle.Y);
+				parentLocation = new Point(Ctrl.ParentGroup.DisplayRectangle.X, Ctrl.ParentGroup.DisplayRectangle.Y);
 				
 			}
 			

@@ -484,7 +484,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
       this.Controls.Add(ntcontrol);
       // Centres the note on the point, using integer halving. Example: X = 50 and width 200 give
       // -50, which is clamped to 1 so the note never starts left of the pane edge.
-      int x = pnt.X - Convert.ToInt32(ntcontrol.Width / 2);
+      int x = pnt.X - ntcontrol.Width / 2;
       if (x <= 0)
         x = 1;
       ntcontrol.Location = new Point(x, pnt.Y);
@@ -597,8 +597,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
                   break;        
               }
               
-              // 17 px are held back, apparently for the vertical scroll bar.
-              int RestWidth = this.Width - 17;
+              // The vertical scroll bar's width is held back.
+              int RestWidth = this.Width - Consts.StandardScrollBarWidth;
               // When the next note in height order would overflow the row, the leftover width is
               // filled with narrower notes before a new row starts.
               if (x + NotesList[i + 1].Width >= RestWidth)
@@ -678,51 +678,49 @@ namespace ObroVik.AddIns.ofSimpleNotes
         if ((LatestMenuShownControl.Applications & OfficeApplications.Excel) == OfficeApplications.Excel)
         {
           cbmExcel.Checked = true;
-          // The image indexes follow the imageList16 key order: 8/9 Excel, 10/11 Outlook, 12/13
-          // PowerPoint, 14/15 Word. The higher index of each pair is the disabled icon.
-          cbmExcel.ImageIndex = 8;
+          cbmExcel.ImageIndex = Consts.ExcelImageIndex;
           cbmExcel.Appearance.ForeColor = Consts.ContextMenuDefaultTextColor;
         }
         else
         {
           cbmExcel.Checked = false;
-          cbmExcel.ImageIndex = 9;
+          cbmExcel.ImageIndex = Consts.ExcelDisabledImageIndex;
           cbmExcel.Appearance.ForeColor = Consts.ContextMenuDisabledTextColor;
         }
         if ((LatestMenuShownControl.Applications & OfficeApplications.Word) == OfficeApplications.Word)
         {
           cbmWord.Checked = true;
-          cbmWord.ImageIndex = 14;
+          cbmWord.ImageIndex = Consts.WordImageIndex;
           cbmWord.Appearance.ForeColor = Consts.ContextMenuDefaultTextColor;
         }
         else
         {
           cbmWord.Checked = false;
-          cbmWord.ImageIndex = 15;
+          cbmWord.ImageIndex = Consts.WordDisabledImageIndex;
           cbmWord.Appearance.ForeColor = Consts.ContextMenuDisabledTextColor;
         }
         if ((LatestMenuShownControl.Applications & OfficeApplications.Outlook) == OfficeApplications.Outlook)
         {
           cbmOutlook.Checked = true;
-          cbmOutlook.ImageIndex = 10;
+          cbmOutlook.ImageIndex = Consts.OutlookImageIndex;
           cbmOutlook.Appearance.ForeColor = Consts.ContextMenuDefaultTextColor;
         }
         else
         {
           cbmOutlook.Checked = false;
-          cbmOutlook.ImageIndex = 11;
+          cbmOutlook.ImageIndex = Consts.OutlookDisabledImageIndex;
           cbmOutlook.Appearance.ForeColor = Consts.ContextMenuDisabledTextColor;
         }
         if ((LatestMenuShownControl.Applications & OfficeApplications.PowerPoint) == OfficeApplications.PowerPoint)
         {
           cbmPowerPoint.Checked = true;
-          cbmPowerPoint.ImageIndex = 12;
+          cbmPowerPoint.ImageIndex = Consts.PowerPointImageIndex;
           cbmPowerPoint.Appearance.ForeColor = Consts.ContextMenuDefaultTextColor;
         }
         else
         {
           cbmPowerPoint.Checked = false;
-          cbmPowerPoint.ImageIndex = 13;
+          cbmPowerPoint.ImageIndex = Consts.PowerPointDisabledImageIndex;
           cbmPowerPoint.Appearance.ForeColor = Consts.ContextMenuDisabledTextColor;
         }
 
@@ -1061,7 +1059,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
           if (mEditor.Text == null || mEditor.Text.Trim() == string.Empty)
           {
-            int x = e.X - Convert.ToInt32(EditingNote.Width / 2);
+            int x = e.X - EditingNote.Width / 2;
             if (x <= 0)
               x = 1;
             EditingNote.Location = new Point(x, e.Y);
@@ -1217,8 +1215,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         Candidate.Size = new System.Drawing.Size(GetSizeFromDpiInt(RefreshedNote.NoteSize.Width), 
           GetSizeFromDpiInt(RefreshedNote.NoteSize.Height));
         Candidate.SetShadowStandardWidth();
-        Point pnt = new Point(RefreshedNote.Location.X + this.DisplayRectangle.X, RefreshedNote.Location.Y + this.DisplayRectangle.Y);
-        Candidate.Location = pnt;
+        Candidate.Location = new Point(RefreshedNote.Location.X + this.DisplayRectangle.X, RefreshedNote.Location.Y + this.DisplayRectangle.Y);
         Candidate.Applications = RefreshedNote.Applications;
         Candidate.Position = RefreshedNote.Position;
         Candidate.Link = RefreshedNote.Link;

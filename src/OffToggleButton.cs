@@ -75,7 +75,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
             //for UI
             Graphics myGraph = this.CreateGraphics();
-            float a = (float)BaseSize * ((float)myGraph.DpiX/(float)96);
+            float a = BaseSize * (myGraph.DpiX/96f);
             myGraph.Dispose();
             myGraph = null;
             return System.Convert.ToInt32(a);
@@ -109,8 +109,8 @@ namespace ObroVik.AddIns.ofSimpleNotes
             Rectangle r = ResourcesManager.GetButtonPart(this.ButtonHost, Pressed);
             // The button image part is scaled to the DPI and centred in the control. Any extra
             // space is split evenly on both sides.
-            Rectangle rect1 = new Rectangle(DisplayRectangle.X + Convert.ToInt32((DisplayRectangle.Width - GetSizeFromDpiInt(r.Width)) / 2),
-                DisplayRectangle.Y + Convert.ToInt32((DisplayRectangle.Height - GetSizeFromDpiInt(r.Height)) / 2),
+            Rectangle rect1 = new Rectangle(DisplayRectangle.X + (DisplayRectangle.Width - GetSizeFromDpiInt(r.Width)) / 2,
+                DisplayRectangle.Y + (DisplayRectangle.Height - GetSizeFromDpiInt(r.Height)) / 2,
                 GetSizeFromDpiInt(r.Width), GetSizeFromDpiInt(r.Height));
             e.Graphics.DrawImage(ResourcesManager.ButtonsBmp, rect1, r, GraphicsUnit.Pixel);
         }

@@ -39,9 +39,9 @@ namespace ObroVik.AddIns.ofSimpleNotes {
     private void ProcessCurrentPaneOrientation() {
       _needToArrangeNotes = false;
 
-      // Zero means no position has been recorded yet, as on the first show, so there is nothing to
+      // None means no position has been recorded yet, as on the first show, so there is nothing to
       // compare and no prompt.
-      if (_previousDockPosition != 0) {
+      if (_previousDockPosition != ObroVik.PP.ADXPowerPointTaskPanePosition.ppTaskPanePositionNone) {
         // existing pane
 
         PaneOrientationType previousOrientation = PaneHelper.ConvertPositionToOrientation(_previousDockPosition);
@@ -122,14 +122,14 @@ namespace ObroVik.AddIns.ofSimpleNotes {
     /// </summary>
     private void ShowEventHandler(object sender, ObroVik.PP.ADXAfterTaskPaneShowEventArgs e) {
       // order of operations is significant!
-      if (_newAllowedTaskPanePosition != 0) {
+      if (_newAllowedTaskPanePosition != ObroVik.PP.ADXPowerPointTaskPanePosition.ppTaskPanePositionNone) {
         _needToArrangeNotes = false;
         _positionChangingByCode = true;
         if (_newAllowedTaskPanePosition != this.Item.Position) {
           this.Item.Position = _newAllowedTaskPanePosition;
         }
         _positionChangingByCode = false;
-        _newAllowedTaskPanePosition = 0;
+        _newAllowedTaskPanePosition = ObroVik.PP.ADXPowerPointTaskPanePosition.ppTaskPanePositionNone;
       }
       SimpleNotes.SetCommandBarAndRibbonButtonsPressedState(true);
       if (_needToArrangeNotes) {

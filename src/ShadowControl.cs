@@ -77,10 +77,9 @@ namespace ObroVik.AddIns.ofSimpleNotes
 
             Rectangle destRect;
 
-            Rectangle rc = this.DisplayRectangle;
             // The right piece keeps its skin size and sits in the bottom-right corner. With a
             // 30x10 piece in a 200 px wide strip it starts at x 170 and y Height - 10.
-            destRect = new Rectangle(rc.Width - srcRect.Width, this.DisplayRectangle.Height - srcRect.Height, srcRect.Width, srcRect.Height);
+            destRect = new Rectangle(this.DisplayRectangle.Width - srcRect.Width, this.DisplayRectangle.Height - srcRect.Height, srcRect.Width, srcRect.Height);
             e.Graphics.DrawImage(ResourcesManager.GetSkinBmp(this.ParentNoteControl.Skin), destRect, srcRect, GraphicsUnit.Pixel);
 
 	        srcRect = ResourcesManager.GetSkinPart(SkinParts.ShadowLeft);

@@ -959,13 +959,13 @@ namespace ObroVik.AddIns.ofSimpleNotes
             // LParam carries the note ID and WParam carries the handle of the sending control. The
             // handle is passed on so that the sending pane is not refreshed from its own edit.
             // HostsRefresh is true here, so the change is also sent to the other hosts.
-            if (e.Message == (long)WinAPI.REFRESHONENOTE)
+            if (e.Message == WinAPI.REFRESHONENOTE)
             {
                 Note NoteToRefresh = Notes.GetNoteByID(e.LParam.ToInt32());
                 CurrentInstance.RefreshOneNote(NoteToRefresh, true, e.WParam);
                 WinAPI.RefreshOneNoteExcelWindows(NoteToRefresh);
             }
-            if (e.Message == (long)WinAPI.REMOVEONENOTE)
+            if (e.Message == WinAPI.REMOVEONENOTE)
             {
                 CurrentInstance.RemoveOneNote(e.LParam.ToInt32(), true);
                 WinAPI.RemoveOneNoteExcelWindows(e.LParam.ToInt32());

@@ -49,8 +49,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
                     if (ForeColor != _editedNote.ForeColor)
                         ForeColor = _editedNote.ForeColor;
 
-                    Rectangle rec = _editedNote.TextRectangle;
-                    if (!rec.IsEmpty)
+                    if (!_editedNote.TextRectangle.IsEmpty)
                     {
                         Location = new Point(
                             _editedNote.Location.X + _editedNote.TextRectangle.X,
@@ -174,7 +173,7 @@ namespace ObroVik.AddIns.ofSimpleNotes
         {
             // Right-click without modifier keys shows the note menu for this note at the click
             // point.
-            if (e.Button == MouseButtons.Right && Control.ModifierKeys == 0)
+            if (e.Button == MouseButtons.Right && Control.ModifierKeys == Keys.None)
             {
                 EditedNote.ParentGroup.LatestMenuShownControl = EditedNote;
                 EditedNote.ParentGroup.ChangeNoteMenuButtonsState();

@@ -106,8 +106,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Domain
 			{
 				SerializationEngine.Serialize(
 					writer, taskCollection);
-				StringBuilder xmlDocument = writer.GetStringBuilder();
-				return xmlDocument.ToString();
+				return writer.GetStringBuilder().ToString();
 			}
 		}
 

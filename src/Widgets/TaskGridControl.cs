@@ -620,7 +620,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets {
                 Task tempTask = new Task(0, text);
                 // Any invoker id other than the internal one makes the drop handler add the tasks
                 // as new ones.
-                OpenDragDropSession(new Task[] { tempTask }, "<--=+=-->");
+                OpenDragDropSession(new Task[] { tempTask }, DragDropSessionInfo.ExternalWorldControlsId);
                 e.Effect = DragDropEffects.Copy;
             }
         }

@@ -158,7 +158,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
                 _checkEditHideCompletedTasks.Text = SimpleNotes.MainControlSettings.ShowHideCompletedTasksCheckBoxCaption;
             else
                 _checkEditHideCompletedTasks.Text = string.Format("{0} ({1})",
-                    SimpleNotes.MainControlSettings.ShowHideCompletedTasksCheckBoxCaption, completedTaskCount.ToString());
+                    SimpleNotes.MainControlSettings.ShowHideCompletedTasksCheckBoxCaption, completedTaskCount);
 
             // AutoWidth resizes the check box with its caption, so it is moved to keep its right
             // edge 10 pixels inside the grid's.
