@@ -109,8 +109,7 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       // Sized from the designer size and then anchored on all sides, so the margins stay fixed
       // when the panel is resized. For example, with both horizontal offsets at 5 the width is 289
       // - 10 - 10 = 269.
-      Size notesControlContainerSize = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
+      Size notesControlContainerSize = TabContentSize;
 
       _notesControlContainer.BackColor = MainControlSettings.PaneBackgroundColor;
       _notesControlContainer.Location = TabContentLocation;
@@ -128,10 +127,16 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       _todoViewer.Location = TabContentLocation;
       _todoViewer.Parent = this;
 
-      Size size = new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
-        Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
+      _todoViewer.Size = TabContentSize;
+    }
 
-      _todoViewer.Size = size;
+    private Size TabContentSize
+    {
+      get
+      {
+        return new Size(Bounds.Width - 2 * MainControlSettings.PanelHorizontalOffset - 2 * MainControlSettings.TabContentHorizontalOffset,
+          Bounds.Height - TabContentLocation.Y - MainControlSettings.TabContentVerticalOffset);
+      }
     }
 
     private void InitializeToolButtons()
@@ -215,12 +220,16 @@ namespace ObroVik.AddIns.ofSimpleNotes.Widgets
       _notesControlContainer.Visible = false;
       _todoViewer.Visible = false;
 
+      // Under Mono a hidden anchored control does not follow the resizes made while it was hidden,
+      // so the content shown takes the tab-content area at the current size.
       switch (_activeTabType)
       {
         case MainControlTabType.Note:
+          _notesControlContainer.Size = TabContentSize;
           _notesControlContainer.Visible = true;
           break;
         case MainControlTabType.ToDo:
+          _todoViewer.Size = TabContentSize;
           _todoViewer.Visible = true;
           break;
       }

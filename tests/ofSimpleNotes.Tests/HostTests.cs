@@ -29,6 +29,8 @@ namespace ofSimpleNotes.Tests
                         Assert.False(main.ToDoListViewer.Visible, h + " To Do list under the Notes tab");
                         Assert.NotNull(main.NotesControl);
                         Assert.NotNull(main.ToDoListViewer.Presenter);
+                        main.ActiveTabType = MainControlTabType.ToDo;
+                        Assert.Equal(main.NotesControl.Parent.Size, main.ToDoListViewer.Size);
                         Assert.NotEmpty(o.Buttons());
                         Assert.All(o.Buttons(), b => Assert.True(Office.Checked(b), h + " " + b.Text));
                     }
